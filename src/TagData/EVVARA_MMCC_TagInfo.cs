@@ -1,0 +1,23 @@
+using BradeVel.BaseClasses.EditDriver.TagData;
+using EVVARA_MMCC_StructureInfo;
+
+namespace BradeVel.Drivers.EVVARA_MMCC.TagData
+{
+    /// <summary>
+    /// Tag type that carries per-row editor values (offset and length) on top of the base tag data.
+    /// </summary>
+    class EVVARA_MMCC_TagInfo : TagInfo
+    {
+        public DGVExtrainfo _DGVExtrainfo;
+
+        public EVVARA_MMCC_TagInfo(bool UseUnicode)
+            : base(UseUnicode)
+        {
+            _DGVExtrainfo = new DGVExtrainfo();
+        }
+        protected override TagInfo NewTagInfoHelper()
+        {
+            return new EVVARA_MMCC_TagInfo(IsUseUnicodeString);
+        }
+    }
+}
