@@ -308,4 +308,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
  
     }
+
+    /// <summary>One block of the extra-tag data: its model and its length in bytes.</summary>
+    public struct ignite_ExtraPattern_Extra
+    {
+        public ushort dev_model;
+        public ushort dev_iteams_bytes;
+    }
 }

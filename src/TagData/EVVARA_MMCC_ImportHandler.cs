@@ -165,7 +165,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
             // 進捗ダイアログにカウンタの所有者を渡す
             _ProgressDlg.SetCounterOwner(this);
 
-            _importLog = new ImportLog(ImportLog.WorkKind.Analize, _filepath);
+            _importLog = new ImportLog(ImportLog.WorkKind.Analyze, _filepath);
             _ProgressDlg.Show();
 
 

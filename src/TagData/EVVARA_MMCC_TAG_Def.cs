@@ -7,7 +7,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
     /// <summary>
     /// 定義情報
     /// </summary>
-    public class EVVARA_MMCC_TAG_Def
+    public class EVVARA_MMCC_TAG_Def : BradeVel.BaseClasses.EditDriver.TagData.TagDef
     {
         /// <summary>
         /// 配列データタイプの最大次元数（3次元）を定義します。

@@ -3,7 +3,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.BaseClasses.EditDriver.TagData;
-using EVVARA_MMCC_StructureInfo;
 using BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes;
 using System.Windows.Forms;
 namespace BradeVel.Drivers.EVVARA_MMCC.TagData

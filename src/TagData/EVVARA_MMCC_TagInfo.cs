@@ -1,5 +1,5 @@
 using BradeVel.BaseClasses.EditDriver.TagData;
-using EVVARA_MMCC_StructureInfo;
+using DGVExtrainfo = BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo.DGVExtrainfo;
 
 namespace BradeVel.Drivers.EVVARA_MMCC.TagData
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver.TagData.Control;
 using BradeVel.BaseClasses.EditDriver.TagData;
 using BradeVel.Utilities.Result;
-using BradeVel.Error;
 
 namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 {

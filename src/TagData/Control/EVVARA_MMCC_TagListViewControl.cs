@@ -162,10 +162,10 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 			// The base runs first, so the page removal and tab selection below are the last
 			// changes applied.
 			base.Initialize(DrvAPIs, model, isCheckedView, isSelectFamilyItems);
-			RemovePage(TAGLISTVIEW_PAGE_INFO.KIND.DataType);
+			RemovePage(TAGLISTVIEW_PAGE_INFO.KIND.DATA_TYPE);
 			// The Tag page is selected explicitly rather than relying on which tab remains
 			// selected after the data-type page is removed.
-			this._TagListViewTab.SelectedTab = this.GetTabPage(TAGLISTVIEW_PAGE_INFO.KIND.Tag);
+			this._TagListViewTab.SelectedTab = this.GetTabPage(TAGLISTVIEW_PAGE_INFO.KIND.TAG);
 		}
 		#endregion
 	}

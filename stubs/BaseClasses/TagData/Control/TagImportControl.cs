@@ -1,0 +1,385 @@
+// Stand-in for the host editor's SDK (plain replacement, written from the driver's calls only).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode;
+using BradeVel.BaseClasses.EditDriver.TagData.Form;
+
+namespace BradeVel.BaseClasses.EditDriver.TagData.Control
+{
+	/// <summary>
+	/// Import page: choose a file, analyse it (vendor formats through the driver's AnalyzeVender),
+	/// look at what was found, then import. The analysed data types and tags are handed to the
+	/// caller through DataTypeList and TagList; the caller adds them to its tag file.
+	/// </summary>
+	public class TagImportControl : UserControl
+	{
+		protected TextBox _SelectImportFilePath;
+		protected OpenFileDialog _SelectImportFilePathDialog;
+		protected CheckBox _UseLogFile;
+		protected IDriverProperty _DrvProp;
+		protected ImportLog _AnalyzeLog;
+		protected ImportLog _ImportLog;
+
+		private readonly Label _pathTitle;
+		private readonly Button _browseButton;
+		private readonly Button _analyzeButton;
+		private readonly Panel _viewPanel;
+		private TagListViewControl _analyzeView;
+		private TagFile _tagFile;
+		private string _analyzedPath;
+		private ArrayList _dataTypeList;
+		private ArrayList _tagList;
+
+		public TagImportControl()
+		{
+			_pathTitle = new Label();
+			_SelectImportFilePath = new TextBox();
+			_browseButton = new Button();
+			_analyzeButton = new Button();
+			_UseLogFile = new CheckBox();
+			_viewPanel = new Panel();
+			_SelectImportFilePathDialog = new OpenFileDialog();
+			SuspendLayout();
+
+			_pathTitle.Text = "File:";
+			_pathTitle.Location = new Point(8, 11);
+			_pathTitle.Size = new Size(44, 16);
+
+			_SelectImportFilePath.Name = "_SelectImportFilePath";
+			_SelectImportFilePath.Location = new Point(56, 8);
+			_SelectImportFilePath.Size = new Size(308, 20);
+			_SelectImportFilePath.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+
+			_browseButton.Text = "...";
+			_browseButton.Location = new Point(370, 7);
+			_browseButton.Size = new Size(30, 22);
+			_browseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			_browseButton.Click += new EventHandler(BrowseClick);
+
+			_analyzeButton.Text = "Analyze";
+			_analyzeButton.Location = new Point(406, 7);
+			_analyzeButton.Size = new Size(66, 22);
+			_analyzeButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			_analyzeButton.Click += new EventHandler(AnalyzeClick);
+
+			_UseLogFile.Name = "_UseLogFile";
+			_UseLogFile.Text = "Write a log file beside the imported file";
+			_UseLogFile.Location = new Point(8, 36);
+			_UseLogFile.Size = new Size(400, 20);
+
+			_viewPanel.Location = new Point(8, 62);
+			_viewPanel.Size = new Size(464, 290);
+			_viewPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+
+			_SelectImportFilePathDialog.CheckFileExists = true;
+			_SelectImportFilePathDialog.FileName = string.Empty;
+			_SelectImportFilePathDialog.InitialDirectory = Environment.CurrentDirectory;
+
+			Controls.Add(_pathTitle);
+			Controls.Add(_SelectImportFilePath);
+			Controls.Add(_browseButton);
+			Controls.Add(_analyzeButton);
+			Controls.Add(_UseLogFile);
+			Controls.Add(_viewPanel);
+			Name = "TagImportControl";
+			Size = new Size(480, 360);
+			ResumeLayout(false);
+			PerformLayout();
+		}
+
+		/// <summary>Data types found by the last analysis (null before one).</summary>
+		public ArrayList DataTypeList
+		{
+			get { return _dataTypeList; }
+		}
+
+		/// <summary>Tags found by the last analysis (null before one).</summary>
+		public ArrayList TagList
+		{
+			get { return _tagList; }
+		}
+
+		public virtual void Initialize(IDriverProperty dp, IDriverAPIs DrvAPIs, TagFile File, uint MyPlcCode)
+		{
+			_DrvProp = dp;
+			_tagFile = File;
+			_SelectImportFilePathDialog.Filter = TagDef.GetString("IMPORT_FILTER_MODEL");
+
+			if (_analyzeView == null)
+			{
+				_analyzeView = NewAnalyzeTagListView();
+				_analyzeView.Dock = DockStyle.Fill;
+				_viewPanel.Controls.Add(_analyzeView);
+			}
+			_analyzeView.Initialize(DrvAPIs, File.Model, new bool[3], new bool[3]);
+		}
+
+		/// <summary>1-based index of the host's own format in the file dialog's filter.</summary>
+		protected virtual int GetProEXFormatImportFilterIndex
+		{
+			get { return 1; }
+		}
+
+		/// <summary>
+		/// Reads a file in a driver's own format. The host has no such format, so the base
+		/// reports a fatal error and finds nothing.
+		/// </summary>
+		protected virtual ImportLog AnalyzeVender(TagDataProgressForm progDlg, ImportFileInfo importFileInfo,
+			out ExportDriverInfo ExportInfo, out ArrayList DataTypeList, out ArrayList TagList,
+			out ArrayList ScopeList, out ArrayList AddrInfoList)
+		{
+			ExportInfo = null;
+			DataTypeList = new ArrayList();
+			TagList = new ArrayList();
+			ScopeList = new ArrayList();
+			AddrInfoList = new ArrayList();
+			ImportLog log = new ImportLog(ImportLog.WorkKind.Analyze, importFileInfo.FilePath);
+			log.FatalError = (uint)StatusCodes.STATUS_CODE_INVALID_PARAM;
+			return log;
+		}
+
+		/// <summary>Tells the user about items the analysis could not read.</summary>
+		protected virtual void AnalyzeCompleteShowDlg()
+		{
+			if (_AnalyzeLog == null)
+			{
+				return;
+			}
+			uint errors = _AnalyzeLog[ImportLog.DataKind.DataType].ErrorCount + _AnalyzeLog[ImportLog.DataKind.Tag].ErrorCount;
+			if (errors != 0)
+			{
+				ShowMessage(string.Format("{0} item(s) could not be read.", errors), MessageBoxIcon.Exclamation);
+			}
+		}
+
+		/// <summary>Tells the user that the import is done.</summary>
+		protected virtual void ImportCompleteShowDlg()
+		{
+			ShowMessage(TagDef.GetString("XML_INFO_IMPORT_SUCCESS"), MessageBoxIcon.Asterisk);
+		}
+
+		/// <summary>
+		/// Writes the import log beside the imported file when the log check box is on.
+		/// 0 = written (or not wanted), else it could not be written.
+		/// </summary>
+		protected uint OutputImportLog(out string fileName)
+		{
+			string path = _SelectImportFilePath.Text.Trim();
+			string dir = Path.GetDirectoryName(Path.GetFullPath(path.Length != 0 ? path : "import"));
+			fileName = Path.Combine(dir, Path.GetFileNameWithoutExtension(path) + "_import.log");
+			if (!_UseLogFile.Checked)
+			{
+				return 0;
+			}
+			if (_ImportLog == null)
+			{
+				return 1;
+			}
+			try
+			{
+				_ImportLog.WriteTo(fileName);
+				return 0;
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+		}
+
+		protected virtual TagListViewControl NewAnalyzeTagListView()
+		{
+			return new TagListViewControl();
+		}
+
+		/// <summary>
+		/// Imports the analysed items (analysing first when the file has not been analysed):
+		/// records them in _ImportLog and reports. False = nothing to import.
+		/// </summary>
+		internal bool Import()
+		{
+			string path = _SelectImportFilePath.Text.Trim();
+			if (_tagList == null || path != _analyzedPath)
+			{
+				if (!Analyze())
+				{
+					return false;
+				}
+			}
+
+			// The caller adds the items without overwriting: names already in the tag file
+			// (or met twice) are logged as not imported.
+			_ImportLog = new ImportLog(ImportLog.WorkKind.Import, path);
+			List<string> names = new List<string>();
+			foreach (TagDataType dt in _dataTypeList)
+			{
+				string key = dt.Name.ToUpperInvariant();
+				bool ok = _tagFile.GetDataType(dt.Name) == null && !names.Contains(key);
+				names.Add(key);
+				LogItem(ImportLog.DataKind.DataType, dt.Name, ok ? 0 : (uint)StatusCodes.STATUS_CODE_DUPLICATED_NAME);
+			}
+			names.Clear();
+			foreach (TagInfo tag in _tagList)
+			{
+				uint code = names.Contains(tag.HashKey) ? (uint)StatusCodes.STATUS_CODE_DUPLICATED_NAME : _tagFile.IsValidTagInfo(tag, null, false);
+				names.Add(tag.HashKey);
+				LogItem(ImportLog.DataKind.Tag, tag.Name, code);
+			}
+			// Items the analysis could not read are not imported either.
+			foreach (ImportLog.DataKind kind in new ImportLog.DataKind[] { ImportLog.DataKind.DataType, ImportLog.DataKind.Tag })
+			{
+				uint unread = _AnalyzeLog[kind].ErrorCount;
+				if (unread != 0)
+				{
+					_ImportLog.AddLog(kind, LogList.LogKind.Error, string.Empty, string.Format("{0} item(s) could not be read from the file.", unread));
+					_ImportLog[kind].ErrorCount += unread;
+				}
+			}
+
+			ImportCompleteShowDlg();
+			return true;
+		}
+
+		// One import log line: imported, or why not.
+		private void LogItem(ImportLog.DataKind kind, string name, uint code)
+		{
+			if (code == 0)
+			{
+				_ImportLog.AddLog(kind, LogList.LogKind.Comment, name, "Imported.");
+				_ImportLog[kind].SuccessCount += 1;
+			}
+			else
+			{
+				_ImportLog.AddLog(kind, LogList.LogKind.Error, name, TagDef.GetErrorString(code, name));
+				_ImportLog[kind].ErrorCount += 1;
+			}
+		}
+
+		// Analyses the chosen file and shows what was found; false when nothing can be imported.
+		private bool Analyze()
+		{
+			string path = _SelectImportFilePath.Text.Trim();
+			_AnalyzeLog = null;
+			_analyzedPath = null;
+			_dataTypeList = null;
+			_tagList = null;
+			ShowAnalyzed(new ArrayList(), new ArrayList());
+
+			if (!System.IO.File.Exists(path))
+			{
+				ShowMessage(string.Format("The file \"{0}\" does not exist.", path), MessageBoxIcon.Exclamation);
+				return false;
+			}
+			if (!IsVendorFile(path))
+			{
+				ShowMessage("This file format cannot be imported here.", MessageBoxIcon.Exclamation);
+				return false;
+			}
+
+			ExportDriverInfo exportInfo;
+			ArrayList dataTypes, tags, scopes, addrInfos;
+			using (TagDataProgressForm progDlg = new TagDataProgressForm())
+			{
+				_AnalyzeLog = AnalyzeVender(progDlg, new ImportFileInfo(path), out exportInfo, out dataTypes, out tags, out scopes, out addrInfos);
+			}
+
+			bool ok = _AnalyzeLog != null && _AnalyzeLog.FatalError == TagDef.NO_ERR;
+			if (ok)
+			{
+				_analyzedPath = path;
+				_dataTypeList = dataTypes ?? new ArrayList();
+				_tagList = tags ?? new ArrayList();
+				ShowAnalyzed(_dataTypeList, _tagList);
+			}
+			AnalyzeCompleteShowDlg();
+			// Format mismatch (7) has its own message in the driver.
+			if (_AnalyzeLog != null && !ok && _AnalyzeLog.FatalError != 7)
+			{
+				ShowMessage(TagDef.GetErrorString(_AnalyzeLog.FatalError, path), MessageBoxIcon.Exclamation);
+			}
+			return ok;
+		}
+
+		// True when the file matches a filter pair other than the host's own format.
+		private bool IsVendorFile(string path)
+		{
+			string ext = Path.GetExtension(path);
+			string[] parts = (_SelectImportFilePathDialog.Filter ?? string.Empty).Split('|');
+			for (int i = 0; i + 1 < parts.Length; i += 2)
+			{
+				if (i / 2 + 1 == GetProEXFormatImportFilterIndex)
+				{
+					continue;
+				}
+				foreach (string pattern in parts[i + 1].Split(';'))
+				{
+					string p = pattern.Trim();
+					if (p.StartsWith("*.") && p != "*.*" && string.Equals(p.Substring(1), ext, StringComparison.OrdinalIgnoreCase))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		// Shows the analysed items in the list view through a scratch tag file.
+		private void ShowAnalyzed(ArrayList dataTypes, ArrayList tags)
+		{
+			if (_analyzeView == null || _DrvProp == null)
+			{
+				return;
+			}
+			TagFile scratch = _DrvProp.NewTagFileHelper();
+			scratch.Model = _tagFile.Model;
+			foreach (TagDataType dt in dataTypes)
+			{
+				scratch.SetTagDataType(null, dt.Clone());
+			}
+			foreach (TagInfo tag in tags)
+			{
+				scratch.SetTagInfo(null, tag.Clone());
+			}
+			_analyzeView.SetTagFile(scratch);
+		}
+
+		private void BrowseClick(object sender, EventArgs e)
+		{
+			string path = _SelectImportFilePath.Text.Trim();
+			try
+			{
+				if (Directory.Exists(path))
+				{
+					_SelectImportFilePathDialog.InitialDirectory = path;
+				}
+				else if (path.Length != 0 && Directory.Exists(Path.GetDirectoryName(path)))
+				{
+					_SelectImportFilePathDialog.InitialDirectory = Path.GetDirectoryName(path);
+					_SelectImportFilePathDialog.FileName = Path.GetFileName(path);
+				}
+			}
+			catch (ArgumentException)
+			{
+				// Not a usable path: keep the dialog's last folder.
+			}
+			if (_SelectImportFilePathDialog.ShowDialog(FindForm()) == DialogResult.OK)
+			{
+				_SelectImportFilePath.Text = _SelectImportFilePathDialog.FileName;
+			}
+		}
+
+		private void AnalyzeClick(object sender, EventArgs e)
+		{
+			Analyze();
+		}
+
+		private void ShowMessage(string text, MessageBoxIcon icon)
+		{
+			System.Windows.Forms.Form form = FindForm();
+			MessageBox.Show(form, text, form != null ? form.Text : string.Empty, MessageBoxButtons.OK, icon);
+		}
+	}
+}

@@ -1,0 +1,109 @@
+// Stand-in for the host editor's SDK (plain replacement, written from the driver's calls only).
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using BradeVel.BaseClasses.EditDriver.TagData.Control;
+
+namespace BradeVel.BaseClasses.EditDriver.TagData.Form
+{
+	/// <summary>
+	/// Import dialog hosting a TagImportControl. OK imports; afterwards DataTypeList and TagList
+	/// hold the imported items for the caller to add to its tag file.
+	/// </summary>
+	public class TagImportForm : System.Windows.Forms.Form
+	{
+		protected Panel _pnlOKCancel;
+		private readonly Panel _pnlControl;
+		private readonly Button _btnOK;
+		private readonly Button _btnCancel;
+		private TagImportControl _ImportControl;
+		private ArrayList _dataTypeList;
+		private ArrayList _tagList;
+
+		public TagImportForm()
+		{
+			_pnlOKCancel = new Panel();
+			_pnlControl = new Panel();
+			_btnOK = new Button();
+			_btnCancel = new Button();
+			_pnlOKCancel.SuspendLayout();
+			SuspendLayout();
+
+			_btnOK.Name = "_btnOK";
+			_btnOK.Text = "Import";
+			_btnOK.Location = new Point(8, 4);
+			_btnOK.Size = new Size(90, 24);
+			_btnOK.Click += new EventHandler(OKClick);
+
+			_btnCancel.Name = "_btnCancel";
+			_btnCancel.Text = "Cancel";
+			_btnCancel.DialogResult = DialogResult.Cancel;
+			_btnCancel.Location = new Point(110, 4);
+			_btnCancel.Size = new Size(90, 24);
+
+			_pnlOKCancel.Name = "_pnlOKCancel";
+			_pnlOKCancel.Controls.Add(_btnOK);
+			_pnlOKCancel.Controls.Add(_btnCancel);
+			_pnlOKCancel.Location = new Point(280, 372);
+			_pnlOKCancel.Size = new Size(208, 32);
+			_pnlOKCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+
+			_pnlControl.Location = new Point(0, 0);
+			_pnlControl.Size = new Size(496, 368);
+			_pnlControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+
+			ClientSize = new Size(496, 408);
+			Controls.Add(_pnlControl);
+			Controls.Add(_pnlOKCancel);
+			Name = "TagImportForm";
+			Text = "Import";
+			MinimizeBox = false;
+			ShowInTaskbar = false;
+			StartPosition = FormStartPosition.CenterParent;
+			CancelButton = _btnCancel;
+			_pnlOKCancel.ResumeLayout(false);
+			ResumeLayout(false);
+		}
+
+		/// <summary>Data types imported on OK (null before).</summary>
+		public ArrayList DataTypeList
+		{
+			get { return _dataTypeList; }
+		}
+
+		/// <summary>Tags imported on OK (null before).</summary>
+		public ArrayList TagList
+		{
+			get { return _tagList; }
+		}
+
+		protected virtual TagImportControl NewTagImportControl()
+		{
+			return new TagImportControl();
+		}
+
+		/// <summary>Creates and fills the import control for the given tag file.</summary>
+		public void Initialize(IDriverProperty dp, IDriverAPIs apis, TagFile file, uint plcCode)
+		{
+			if (_ImportControl == null)
+			{
+				_ImportControl = NewTagImportControl();
+				_ImportControl.Dock = DockStyle.Fill;
+				_pnlControl.Controls.Add(_ImportControl);
+			}
+			_ImportControl.Initialize(dp, apis, file, plcCode);
+		}
+
+		private void OKClick(object sender, EventArgs e)
+		{
+			if (_ImportControl != null && _ImportControl.Import())
+			{
+				_dataTypeList = _ImportControl.DataTypeList;
+				_tagList = _ImportControl.TagList;
+				DialogResult = DialogResult.OK;
+				Close();
+			}
+		}
+	}
+}
