@@ -110,10 +110,11 @@ namespace ExampleHost
             buttons.Controls.Add(ok);
             AcceptButton = ok;
             CancelButton = cancel;
+            Size size = panel.Size;
             panel.Dock = DockStyle.Fill;
             Controls.Add(panel);
             Controls.Add(buttons);
-            ClientSize = new Size(Math.Max(panel.Width, 300), panel.Height + buttons.PreferredSize.Height);
+            ClientSize = new Size(Math.Max(size.Width, 300), size.Height + buttons.PreferredSize.Height);
             panel.DoDataExchange(false);
         }
 
