@@ -804,8 +804,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                     iEnum = this._DrvTagData.TagFiles.GetEnumerator();
                     this.TagDataChageStatus.DeleteData(tagFile.Model);
               #region add enhanced expanded tagfile-layout 2015.08.28
-                    // Drops this profile's extra block after its tag data entry is gone.
+                    // Drops this profile's extra block after its tag data entry is gone. The block is
+                    // removed from the stored data, so the blocks in memory are stored first and
+                    // read back afterwards.
+                    this.SaveExtraTagFile();
                     this.EVVARA_MMCC_dp.DeleteExtraRowMemberFromExtraFile(tagFile, _DrvProp, _MyPlcCode, false);
+                    this.memStream_extrainfo.SetLength(0);
+                    this.LoadExtraTagFile();
               #endregion add enhanced expanded tagfile-layout 2015.08.28
                 }
             }
