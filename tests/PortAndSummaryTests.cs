@@ -8,11 +8,6 @@ namespace Tests
     /// <summary>Jobs 1, 2 and 4: the driver's names, the port panel and the summaries.</summary>
     public class PortAndSummaryTests
     {
-        internal static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void NameAndMakerComeFromTheStringResources()
         {
@@ -27,18 +22,18 @@ namespace Tests
             HostNode node = new HostNode();
             DriverControl panel = node.NewPanel("guiportlan");
             panel.DoDataExchange(false);
-            Find<NumericUpDown>(panel, "udMyPort").Value = 2000;
-            Find<NumericUpDown>(panel, "udTimeout").Value = 7;
-            Find<NumericUpDown>(panel, "udRetry").Value = 2;
-            Find<CheckBox>(panel, "chAutoAlloc").Checked = true;
+            Ui.Find<NumericUpDown>(panel, "udMyPort").Value = 2000;
+            Ui.Find<NumericUpDown>(panel, "udTimeout").Value = 7;
+            Ui.Find<NumericUpDown>(panel, "udRetry").Value = 2;
+            Ui.Find<CheckBox>(panel, "chAutoAlloc").Checked = true;
             Assert.Equal(0u, panel.DoDataExchange(true));
 
             DriverControl again = node.NewPanel("guiportlan");
             again.DoDataExchange(false);
-            Assert.Equal(2000m, Find<NumericUpDown>(again, "udMyPort").Value);
-            Assert.Equal(7m, Find<NumericUpDown>(again, "udTimeout").Value);
-            Assert.Equal(2m, Find<NumericUpDown>(again, "udRetry").Value);
-            Assert.True(Find<CheckBox>(again, "chAutoAlloc").Checked);
+            Assert.Equal(2000m, Ui.Find<NumericUpDown>(again, "udMyPort").Value);
+            Assert.Equal(7m, Ui.Find<NumericUpDown>(again, "udTimeout").Value);
+            Assert.Equal(2m, Ui.Find<NumericUpDown>(again, "udRetry").Value);
+            Assert.True(Ui.Find<CheckBox>(again, "chAutoAlloc").Checked);
         }
 
         [Fact]
@@ -48,10 +43,10 @@ namespace Tests
             node.Api["[lan],txwait"] = "100";
             DriverControl panel = node.NewPanel("guiportlan");
             panel.DoDataExchange(false);
-            NumericUpDown myPort = Find<NumericUpDown>(panel, "udMyPort");
+            NumericUpDown myPort = Ui.Find<NumericUpDown>(panel, "udMyPort");
             Assert.Equal(1024m, myPort.Minimum);
             Assert.Equal(65535m, myPort.Maximum);
-            Assert.False(Find<NumericUpDown>(panel, "udTxWait").Visible);
+            Assert.False(Ui.Find<NumericUpDown>(panel, "udTxWait").Visible);
             panel.DoDataExchange(true);
             Assert.Equal("255", node.Api["[lan],txwait"]);
         }

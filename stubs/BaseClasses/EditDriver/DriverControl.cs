@@ -171,7 +171,7 @@ namespace BradeVel.BaseClasses.EditDriver
             else
             {
                 ud.Value = Clamp(ud, ud.Value);
-                ud.Text = SpinText(ud);
+                ud.Text = SpinText(ud, ud.Value);
             }
             return false;
         }
@@ -308,9 +308,11 @@ namespace BradeVel.BaseClasses.EditDriver
                 decimal value;
                 if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
                 {
-                    ud.Value = Clamp(ud, value);
-                    // Also replaces text the user typed but the spin did not take yet.
-                    ud.Text = SpinText(ud);
+                    value = Clamp(ud, value);
+                    // Also replaces text the user typed but the spin did not take yet (reading
+                    // Value would first take that text).
+                    ud.Text = SpinText(ud, value);
+                    ud.Value = value;
                 }
                 return;
             }
@@ -324,13 +326,13 @@ namespace BradeVel.BaseClasses.EditDriver
             ctrl.Text = text;
         }
 
-        private static string SpinText(NumericUpDown ud)
+        private static string SpinText(NumericUpDown ud, decimal value)
         {
             if (ud.Hexadecimal)
             {
-                return ((long)ud.Value).ToString("X", CultureInfo.InvariantCulture);
+                return ((long)value).ToString("X", CultureInfo.InvariantCulture);
             }
-            return ud.Value.ToString("F" + ud.DecimalPlaces, CultureInfo.CurrentCulture);
+            return value.ToString("F" + ud.DecimalPlaces, CultureInfo.CurrentCulture);
         }
 
         private static decimal Clamp(NumericUpDown ud, decimal value)
