@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.BaseClasses.EditDriver.TagData;
@@ -157,6 +158,85 @@ namespace Tests
             Ui.Click(panel.bnDefault);
             Assert.Equal("CUST01", Ui.Find<TextBox>(panel, "tbCustomerID").Text);
             Assert.Equal(5000m, Ui.Find<NumericUpDown>(panel, "udDestPortNo").Value);
+        }
+            /// <summary>Checks the extra data's header: total length, profile count, and that the size slots add up.</summary>
+        internal static void AssertExtraHeader(byte[] data, int count)
+        {
+            Assert.Equal((uint)data.Length, System.BitConverter.ToUInt32(data, 0));
+            Assert.Equal(count, data[5]);
+            int total = 70;
+            for (int i = 0; i < 32; i++)
+            {
+                int size = System.BitConverter.ToUInt16(data, 6 + i * 2);
+                Assert.True(i < count ? size > 0 : size == 0);
+                total += size;
+            }
+            Assert.Equal(data.Length, total);
+        }
+
+        [Fact]
+        public void NewProfilesAreNumberedAndUnusedOnesLeaveOnSave()
+        {
+            HostNode node = new HostNode();
+            MachineLANControl panel = OpenNodePanel(node);
+            NewProfile(panel, null);
+            NewProfile(panel, null);
+            Assert.Equal("CommunicationProfile02", ProfileList(panel).Text);
+            ProfileList(panel).SelectedItem = "CommunicationProfile01";
+            List<string> texts = new List<string>();
+            Ui.Run(() => Assert.Equal(0u, panel.DoDataExchange(true)), Ui.Message(texts, DialogResult.Yes));
+            Assert.Contains("CommunicationProfile02", texts[0]);
+
+            DriverTagData stored = StoredTagData(node);
+            Assert.Equal(1, stored.TagFiles.Count);
+            Assert.Equal("CommunicationProfile01", stored[128].Name);
+            AssertExtraHeader(StoredExtraData(node), 1);
+            Assert.Equal(128, System.BitConverter.ToUInt16(StoredExtraData(node), 70));
+
+            MachineLANControl again = OpenNodePanel(node);
+            Assert.Equal(new object[] { "CommunicationProfile01" }, new List<object>(ProfileList(again).Items.Cast<object>()).ToArray());
+            Assert.Equal("CommunicationProfile01", ProfileList(again).Text);
+        }
+
+        [Fact]
+        public void AnEditedProfileStaysChosenAfterSaving()
+        {
+            HostNode node = new HostNode();
+            MachineLANControl panel = OpenNodePanel(node);
+            NewProfile(panel, null);
+            NewProfile(panel, null);
+            Ui.Run(() => panel.DoDataExchange(true), Ui.Press(DialogResult.No));
+            AssertExtraHeader(StoredExtraData(node), 2);
+
+            MachineLANControl again = OpenNodePanel(node);
+            Assert.Equal("CommunicationProfile02", ProfileList(again).Text);
+            Ui.Run(() => Ui.Click(Ui.Find<Button>(again, "_EditButton")),
+                Ui.Ok(f => Ui.Find<TextBox>(f, "_TagDataName").Text = "Pumps"));
+            Assert.Equal("Pumps", ProfileList(again).Text);
+            Ui.Run(() => Assert.Equal(0u, again.DoDataExchange(true)), Ui.Press(DialogResult.No));
+            Assert.Equal("Pumps", StoredTagData(node)[0x180].Name);
+            AssertExtraHeader(StoredExtraData(node), 2);
+
+            Assert.Equal("Pumps", ProfileList(OpenNodePanel(node)).Text);
+        }
+
+        [Fact]
+        public void DeletingTheLastNodeOfAProfileRemovesItWhenTheUserAgrees()
+        {
+            HostNode node = new HostNode();
+            MachineLANControl panel = OpenNodePanel(node);
+            NewProfile(panel, null);
+            panel.DoDataExchange(true);
+
+            Ui.Run(node.DeleteNode, Ui.Press(DialogResult.No));
+            Assert.Equal(0, StoredTagData(node)[128].ReferenceCount);
+            AssertExtraHeader(StoredExtraData(node), 1);
+
+            List<string> texts = new List<string>();
+            Ui.Run(node.DeleteNode, Ui.Message(texts, DialogResult.Yes));
+            Assert.Contains("CommunicationProfile01", texts[0]);
+            Assert.Equal(0, StoredTagData(node).TagFiles.Count);
+            AssertExtraHeader(StoredExtraData(node), 0);
         }
     }
 }
