@@ -10,13 +10,16 @@ namespace Tests
     internal static class Ui
     {
         /// <summary>
-        /// Runs the action; each time a modal window comes on top it gets the next answer, in order.
-        /// All answers must be used.
+        /// Runs the action; each time a modal window comes on top it gets the next answer, in order
+        /// (Cancel when none is left). All answers must be used. A window left unanswered for 20
+        /// seconds is cancelled and fails the test.
         /// </summary>
         public static void Run(Action action, params Action<Form>[] answers)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
             Form lastTop = null;
+            int ticksOnTop = 0;
+            Exception failure = null;
             using (Timer timer = new Timer())
             {
                 timer.Interval = 50;
@@ -28,17 +31,40 @@ namespace Tests
                         if (f.Modal && f.Visible)
                             top = f;
                     }
-                    if (top == null || top == lastTop)
+                    if (top == null)
                         return;
+                    if (top == lastTop)
+                    {
+                        if (++ticksOnTop == 400)
+                        {
+                            failure = new Exception("Not answered: " + top.Text);
+                            top.DialogResult = DialogResult.Cancel;
+                        }
+                        return;
+                    }
                     lastTop = top;
-                    if (queue.Count > 0)
-                        queue.Dequeue()(top);
-                    else
-                        top.DialogResult = DialogResult.Cancel;
+                    ticksOnTop = 0;
+                    Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : Press(DialogResult.Cancel);
+                    // Answered from the window's own message loop, not from inside this tick,
+                    // so that windows the answer opens get their turn too.
+                    top.BeginInvoke((MethodInvoker)delegate
+                    {
+                        try
+                        {
+                            answer(top);
+                        }
+                        catch (Exception ex)
+                        {
+                            failure = ex;
+                            top.DialogResult = DialogResult.Cancel;
+                        }
+                    });
                 };
                 timer.Start();
                 action();
             }
+            if (failure != null)
+                throw new Exception("Answer failed", failure);
             Assert.Empty(queue);
         }
 

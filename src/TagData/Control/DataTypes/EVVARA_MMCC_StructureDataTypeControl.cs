@@ -362,10 +362,10 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 				{
 					// The stored member name has the form "name,offset,length", which MemberList
 					// builds; only the part before the first comma goes back into the grid. For
-					// example, "Speed,10,2" shows as "Speed".
+					// example, "Speed,10,2" shows as "Speed", and a name without a comma shows whole.
 					int nIndex = info.Name.IndexOf(",");
 					
-					dataGridView_memberList.Rows[index].Cells[0].Value = info.Name.Substring(0, nIndex);
+					dataGridView_memberList.Rows[index].Cells[0].Value = nIndex < 0 ? info.Name : info.Name.Substring(0, nIndex);
 					dataGridView_memberList.Rows[index].Cells[1].Value = (BradeVel.BaseClasses.EditDriver.Def.TypeID)(int)info.Type;
 					try
 					{
@@ -518,7 +518,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 
 			foreach (DataGridViewRow r in dataGridView_memberList.Rows)
 			{
-				if (!r.IsNewRow && r.Cells[0].Value is string && ((TagInfo)errorMemberInfo).Name == r.Cells[0].Value as string)
+				if (!r.IsNewRow && r.Cells[0].Value is string && ((TagInfo)errorMemberInfo).Name.Split(',')[0] == r.Cells[0].Value as string)
 				{
 					// Setting Selected raises RowStateChanged, and that handler clears ErrorText.
 					// The error text must therefore be set after this line, or it would be wiped
@@ -580,8 +580,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 
 		protected void dataGridView_memberList_ChangeRowCount()
 		{
-			// With no new row, NewRowIndex is -1 and indexing Rows with it would throw.
-			if (!dataGridView_memberList.AllowUserToAddRows)
+			// With no new row, NewRowIndex is -1 and indexing Rows with it would throw. That is
+			// also the case for a moment while the grid binds or is disposed.
+			if (!dataGridView_memberList.AllowUserToAddRows || dataGridView_memberList.NewRowIndex < 0)
 			{
 				return;
 			}

@@ -163,13 +163,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
                 _DrvAPIs = DrvTagData.DriverAPIs;
             }
 
-            // Which tags the project uses (only known with using-info).
             if (File != null)
             {
-                foreach (TagInfo tag in File.TagUdefType)
-                {
-                    tag.SetUsingFlag(usingTagInfo != null && usingTagInfo.IsUsingTagName(File.Model, tag.Name));
-                }
+                MarkUsingTags();
                 _TagDataName.Text = File.Name;
             }
 
@@ -783,9 +779,19 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
             get { return FindForm() != null ? FindForm().Text : string.Empty; }
         }
 
+        // Which tags the project uses (only known with using-info); also for tags added since.
+        private void MarkUsingTags()
+        {
+            foreach (TagInfo tag in _TagFile.TagUdefType)
+            {
+                tag.SetUsingFlag(_UsingTagInfo != null && _UsingTagInfo.IsUsingTagName(_TagFile.Model, tag.Name));
+            }
+        }
+
         // Lists the profile again (keeps the filters).
         private void RefreshList()
         {
+            MarkUsingTags();
             if (_TagListView != null)
             {
                 _TagListView.RefreshView();

@@ -60,6 +60,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			MinimizeBox = false;
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
+			AcceptButton = _btnOK;
 			CancelButton = _btnCancel;
 			_pnlOKCancel.ResumeLayout(false);
 			ResumeLayout(false);

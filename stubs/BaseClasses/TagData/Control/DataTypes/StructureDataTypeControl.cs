@@ -31,6 +31,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			if (grid != null)
 			{
 				grid.CellFormatting += new DataGridViewCellFormattingEventHandler(MemberTypeCellFormatting);
+				// Rows inherit this font; Mono leaves it empty otherwise, and row painting fails.
+				grid.DefaultCellStyle.Font = grid.Font;
+				grid.RowTemplate.DefaultCellStyle.Font = grid.Font;
 			}
 		}
 
