@@ -179,6 +179,13 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			{
 				ctrl.Visible = ctrl == selected;
 			}
+			if (selected != null)
+			{
+				// Added again so that its window is made visible too (Mono leaves a grid made
+				// while hidden undrawn).
+				_DatatypePnl.Controls.Remove(selected);
+				_DatatypePnl.Controls.Add(selected);
+			}
 			FitToKind();
 		}
 
