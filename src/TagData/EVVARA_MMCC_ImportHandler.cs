@@ -450,12 +450,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                 ArrayElement = ArrayElement.Replace("]", "");
 
                 string[] Dim = ArrayElement.Split(new char[] { ',' });
-                // One DimensionInfo object is reused for every dimension, so every entry added to
-                // the list is the same object.
-                ArrayInfo.DimensionInfo Info = new ArrayInfo.DimensionInfo();
 
                 foreach (string tmp in Dim)
                 {
+                    // Each dimension gets its own DimensionInfo.
+                    ArrayInfo.DimensionInfo Info = new ArrayInfo.DimensionInfo();
                     // "1..3" becomes "1.3" so that splitting on '.' gives exactly two parts; any
                     // other shape is skipped without an error.
                     string str = tmp.Replace("..", ".");

@@ -81,6 +81,21 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
         /// <summary>
         /// Writes one tab-separated line per entry: work, item kind, log kind, name, message.
         /// </summary>
+        /// <summary>Takes over the errors of another log (lines and counts).</summary>
+        internal void AddErrorsOf(ImportLog other)
+        {
+            string error = "\t" + LogList.LogKind.Error + "\t";
+            foreach (string line in other._Lines)
+            {
+                if (line.Contains(error))
+                {
+                    _Lines.Add(_Kind + line.Substring(line.IndexOf('\t')));
+                }
+            }
+            _TagCounts.ErrorCount += other._TagCounts.ErrorCount;
+            _DataTypeCounts.ErrorCount += other._DataTypeCounts.ErrorCount;
+        }
+
         public void WriteTo(string path)
         {
             File.WriteAllLines(path, _Lines.ToArray());

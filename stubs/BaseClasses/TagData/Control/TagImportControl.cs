@@ -91,18 +91,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			PerformLayout();
 		}
 
-		/// <summary>Data types found by the last analysis (null before one).</summary>
-		public ArrayList DataTypeList
-		{
-			get { return _dataTypeList; }
-		}
-
-		/// <summary>Tags found by the last analysis (null before one).</summary>
-		public ArrayList TagList
-		{
-			get { return _tagList; }
-		}
-
 		public virtual void Initialize(IDriverProperty dp, IDriverAPIs DrvAPIs, TagFile File, uint MyPlcCode)
 		{
 			_DrvProp = dp;
@@ -196,8 +184,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		}
 
 		/// <summary>
-		/// Imports the analysed items (analysing first when the file has not been analysed):
-		/// records them in _ImportLog and reports. False = nothing to import.
+		/// Imports the analysed items into the tag file (analysing first when the file has not
+		/// been analysed), records them in _ImportLog and reports. False = nothing to import.
 		/// </summary>
 		internal bool Import()
 		{
@@ -210,37 +198,58 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				}
 			}
 
-			// The caller adds the items without overwriting: names already in the tag file
-			// (or met twice) are logged as not imported.
+			// The items are added to the tag file through its own validation, without
+			// overwriting; the log tells what was imported and why the rest was not.
 			_ImportLog = new ImportLog(ImportLog.WorkKind.Import, path);
-			List<string> names = new List<string>();
+			_ImportLog.AddErrorsOf(_AnalyzeLog);
 			foreach (TagDataType dt in _dataTypeList)
 			{
-				string key = dt.Name.ToUpperInvariant();
-				bool ok = _tagFile.GetDataType(dt.Name) == null && !names.Contains(key);
-				names.Add(key);
-				LogItem(ImportLog.DataKind.DataType, dt.Name, ok ? 0 : (uint)StatusCodes.STATUS_CODE_DUPLICATED_NAME);
+				RenumberTypes(dt);
+				LogItem(ImportLog.DataKind.DataType, dt.Name, _tagFile.AddTagDataType(dt, null, false));
 			}
-			names.Clear();
 			foreach (TagInfo tag in _tagList)
 			{
-				uint code = names.Contains(tag.HashKey) ? (uint)StatusCodes.STATUS_CODE_DUPLICATED_NAME : _tagFile.IsValidTagInfo(tag, null, false);
-				names.Add(tag.HashKey);
-				LogItem(ImportLog.DataKind.Tag, tag.Name, code);
-			}
-			// Items the analysis could not read are not imported either.
-			foreach (ImportLog.DataKind kind in new ImportLog.DataKind[] { ImportLog.DataKind.DataType, ImportLog.DataKind.Tag })
-			{
-				uint unread = _AnalyzeLog[kind].ErrorCount;
-				if (unread != 0)
+				uint no = _tagFile.GetDataTypeNo(tag.TypeName);
+				if (no != 0)
 				{
-					_ImportLog.AddLog(kind, LogList.LogKind.Error, string.Empty, string.Format("{0} item(s) could not be read from the file.", unread));
-					_ImportLog[kind].ErrorCount += unread;
+					tag.Type = no;
 				}
+				uint code = _tagFile.IsValidTagInfo(tag, null, false);
+				if (code == 0)
+				{
+					_tagFile.SetTagInfo(null, tag);
+				}
+				LogItem(ImportLog.DataKind.Tag, tag.Name, code);
 			}
 
 			ImportCompleteShowDlg();
 			return true;
+		}
+
+		// Type numbers of user types follow the tag file's list: an imported type's base type
+		// and its members are numbered again from their type names.
+		private void RenumberTypes(TagDataType dt)
+		{
+			if (dt.SubInfo != null && !string.IsNullOrEmpty(dt.SubInfo.BaseTypeName))
+			{
+				uint no = _tagFile.GetDataTypeNo(dt.SubInfo.BaseTypeName);
+				if (no != 0)
+				{
+					dt.SubInfo.BaseType = no;
+				}
+			}
+			StructureInfo si = dt.SubInfo as StructureInfo;
+			if (si != null && si.MemberList != null)
+			{
+				foreach (TagInfo member in si.MemberList)
+				{
+					uint no = _tagFile.GetDataTypeNo(member.TypeName);
+					if (no != 0)
+					{
+						member.Type = no;
+					}
+				}
+			}
 		}
 
 		// One import log line: imported, or why not.
@@ -303,27 +312,25 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			return ok;
 		}
 
-		// True when the file matches a filter pair other than the host's own format.
+		// True when the file is not of the host's own format (the filter pair at
+		// GetProEXFormatImportFilterIndex): the driver analyses every other file.
 		private bool IsVendorFile(string path)
 		{
 			string ext = Path.GetExtension(path);
 			string[] parts = (_SelectImportFilePathDialog.Filter ?? string.Empty).Split('|');
-			for (int i = 0; i + 1 < parts.Length; i += 2)
+			int index = (GetProEXFormatImportFilterIndex - 1) * 2 + 1;
+			if (index > 0 && index < parts.Length)
 			{
-				if (i / 2 + 1 == GetProEXFormatImportFilterIndex)
-				{
-					continue;
-				}
-				foreach (string pattern in parts[i + 1].Split(';'))
+				foreach (string pattern in parts[index].Split(';'))
 				{
 					string p = pattern.Trim();
 					if (p.StartsWith("*.") && p != "*.*" && string.Equals(p.Substring(1), ext, StringComparison.OrdinalIgnoreCase))
 					{
-						return true;
+						return false;
 					}
 				}
 			}
-			return false;
+			return true;
 		}
 
 		// Shows the analysed items in the list view through a scratch tag file.

@@ -426,76 +426,23 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
                 return;
             }
             uint plcCode = _DrvTagData != null ? _DrvTagData.MyPlcCode : 0;
+            int count = _TagFile.TagUdefType.Count + _TagFile.DataTypes.Count;
             using (TagImportForm form = NewTagImportForm())
             {
+                // On OK the form has added the analysed items to the tag file.
                 form.Initialize(_DrvProp, _DrvAPIs, _TagFile, plcCode);
                 if (form.ShowDialog(FindForm()) != DialogResult.OK)
                 {
                     return;
                 }
-                bool added = false;
-                if (form.DataTypeList != null)
-                {
-                    foreach (TagDataType dt in form.DataTypeList)
-                    {
-                        RenumberTypes(dt);
-                        if (_TagFile.AddTagDataType(dt, null, false) == 0)
-                        {
-                            added = true;
-                        }
-                    }
-                }
-                if (form.TagList != null)
-                {
-                    foreach (TagInfo tag in form.TagList)
-                    {
-                        // Type numbers of user types follow this file's list.
-                        uint no = _TagFile.GetDataTypeNo(tag.TypeName);
-                        if (no != 0)
-                        {
-                            tag.Type = no;
-                        }
-                        if (_TagFile.IsValidTagInfo(tag, null, false) == 0)
-                        {
-                            _TagFile.SetTagInfo(null, tag);
-                            added = true;
-                        }
-                    }
-                }
-                if (added)
-                {
-                    _ChangeTagStatus = CHANGE_TAG_STATUS.EDITED;
-                }
-                RefreshList();
-                UpdateDataTypeFilter();
-                UpdateButtonEnabled();
             }
-        }
-
-        // Type numbers of user types follow this file's list: an imported type's base type
-        // and its members are numbered again from their type names.
-        private void RenumberTypes(TagDataType dt)
-        {
-            if (dt.SubInfo != null && !string.IsNullOrEmpty(dt.SubInfo.BaseTypeName))
+            if (count != _TagFile.TagUdefType.Count + _TagFile.DataTypes.Count)
             {
-                uint no = _TagFile.GetDataTypeNo(dt.SubInfo.BaseTypeName);
-                if (no != 0)
-                {
-                    dt.SubInfo.BaseType = no;
-                }
+                _ChangeTagStatus = CHANGE_TAG_STATUS.EDITED;
             }
-            StructureInfo si = dt.SubInfo as StructureInfo;
-            if (si != null && si.MemberList != null)
-            {
-                foreach (TagInfo member in si.MemberList)
-                {
-                    uint no = _TagFile.GetDataTypeNo(member.TypeName);
-                    if (no != 0)
-                    {
-                        member.Type = no;
-                    }
-                }
-            }
+            RefreshList();
+            UpdateDataTypeFilter();
+            UpdateButtonEnabled();
         }
 
         #endregion

@@ -18,8 +18,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 		private readonly Button _btnOK;
 		private readonly Button _btnCancel;
 		private TagImportControl _ImportControl;
-		private ArrayList _dataTypeList;
-		private ArrayList _tagList;
 
 		public TagImportForm()
 		{
@@ -61,21 +59,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			MinimizeBox = false;
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
+			AcceptButton = _btnOK;
 			CancelButton = _btnCancel;
 			_pnlOKCancel.ResumeLayout(false);
 			ResumeLayout(false);
-		}
-
-		/// <summary>Data types imported on OK (null before).</summary>
-		public ArrayList DataTypeList
-		{
-			get { return _dataTypeList; }
-		}
-
-		/// <summary>Tags imported on OK (null before).</summary>
-		public ArrayList TagList
-		{
-			get { return _tagList; }
 		}
 
 		protected virtual TagImportControl NewTagImportControl()
@@ -99,8 +86,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 		{
 			if (_ImportControl != null && _ImportControl.Import())
 			{
-				_dataTypeList = _ImportControl.DataTypeList;
-				_tagList = _ImportControl.TagList;
 				DialogResult = DialogResult.OK;
 				Close();
 			}
