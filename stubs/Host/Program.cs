@@ -31,7 +31,7 @@ namespace ExampleHost
                 { "[node],ProtocolVer", "1" }, { "[node],CustomerID", "CUST01" },
                 { "[node],DeviceID", "DEV01" }, { "[node],model", "0" },
                 { "[lan],portauto", "0" }, { "[lan],myport", "1024" }, { "[lan],timeout", "5" },
-                { "[lan],retry", "3" }, { "[lan],txwait", "255" } };
+                { "[lan],retry", "3" }, { "[lan],txwait", "255" }, { "[dev],address", "" } };
             for (int i = 0; i < defaults.GetLength(0); i++)
             {
                 Api.Defaults[defaults[i, 0]] = defaults[i, 1];
