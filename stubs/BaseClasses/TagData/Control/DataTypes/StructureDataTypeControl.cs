@@ -34,7 +34,28 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				// Rows inherit this font; Mono leaves it empty otherwise, and row painting fails.
 				grid.DefaultCellStyle.Font = grid.Font;
 				grid.RowTemplate.DefaultCellStyle.Font = grid.Font;
+				grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(NewRowBeginEdit);
 			}
+		}
+
+		// Typing into the grid's new row makes a member row with the driver's defaults and edits
+		// that one (Mono's grid does not turn its new row into a row by itself).
+		private void NewRowBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+		{
+			DataGridView grid = (DataGridView)sender;
+			if (e.RowIndex < 0 || e.RowIndex != grid.NewRowIndex)
+			{
+				return;
+			}
+			e.Cancel = true;
+			int column = e.ColumnIndex;
+			BeginInvoke((MethodInvoker)delegate
+			{
+				int row = grid.Rows.Add();
+				dataGridView_memberList_DefaultValuesNeeded(grid, new DataGridViewRowEventArgs(grid.Rows[row]));
+				grid.CurrentCell = grid[column, row];
+				grid.BeginEdit(true);
+			});
 		}
 
 		// A combo cell holding a type number is shown with the name of its list entry
