@@ -28,24 +28,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			_pnlOKCancel.SuspendLayout();
 			SuspendLayout();
 
-			_btnOK.Name = "_btnOK";
-			_btnOK.Text = "Import";
-			_btnOK.Location = new Point(8, 4);
-			_btnOK.Size = new Size(90, 24);
-			_btnOK.Click += new EventHandler(OKClick);
-
-			_btnCancel.Name = "_btnCancel";
-			_btnCancel.Text = "Cancel";
-			_btnCancel.DialogResult = DialogResult.Cancel;
-			_btnCancel.Location = new Point(110, 4);
-			_btnCancel.Size = new Size(90, 24);
-
-			_pnlOKCancel.Name = "_pnlOKCancel";
-			_pnlOKCancel.Controls.Add(_btnOK);
-			_pnlOKCancel.Controls.Add(_btnCancel);
+			OKCancelPanel.Fill(_pnlOKCancel, _btnOK, "Import", new EventHandler(OKClick), _btnCancel);
 			_pnlOKCancel.Location = new Point(280, 372);
-			_pnlOKCancel.Size = new Size(208, 32);
-			_pnlOKCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 
 			_pnlControl.Location = new Point(0, 0);
 			_pnlControl.Size = new Size(496, 368);
