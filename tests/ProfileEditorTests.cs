@@ -197,6 +197,9 @@ namespace Tests
             Ui.Run(() => Ui.Click(add), FillStructure("BAD4", new object[] { "First", Def.TypeID.WORD, 1m, 2m }, new object[] { "Second", Def.TypeID.WORD, 2m, 2m }),
                 Ui.Message(texts, DialogResult.OK), Ui.Press(DialogResult.Cancel));
             Assert.Contains("overlap", texts[3]);
+            Ui.Run(() => Ui.Click(add), FillStructure("BAD5", new object[] { "D7", Def.TypeID.WORD, 1m, 2m }),
+                Ui.Message(texts, DialogResult.OK), Ui.Press(DialogResult.Cancel));
+            Assert.Contains("device address", texts[4]);
             Assert.Equal(new[] { "SYSTEM_STANDARD" }, file.DataTypes.Cast<TagDataType>().Select(t => t.Name).ToArray());
         }
             [Fact]
@@ -213,7 +216,20 @@ namespace Tests
                 Ui.Find<TextBox>(f, "_DataTypeName").Text = "STR10";
                 Ui.Find<NumericUpDown>(f, "_Length").Value = 10;
             }));
-            Ui.Run(() => Ui.Click(add), FillStructure("ST2", new object[] { "Text", (Def.TypeID)42, 1m, 10m }));
+            // The member's type is picked from the cell's list as a user does; its length follows the string.
+            Ui.Run(() => Ui.Click(add), Ui.Ok(f =>
+            {
+                Ui.Find<ComboBox>(f, "_DataTypeSelectList").SelectedItem = "STRUCTURE";
+                Ui.Find<TextBox>(f, "_DataTypeName").Text = "ST2";
+                DataGridView grid = Ui.Find<DataGridView>(f, "dataGridView_memberList");
+                grid.Rows.Add("Text", Def.TypeID.BOOL1, 1m, 1m);
+                grid.CurrentCell = grid[1, 0];
+                grid.BeginEdit(true);
+                ComboBox cell = (ComboBox)grid.EditingControl;
+                cell.SelectedIndex = cell.FindStringExact("STR10");
+                grid.EndEdit();
+            }));
+            Assert.Equal("Text,1,10", file.DataTypes.Cast<TagDataType>().Single(t => t.Name == "ST2").MemberList.Cast<TagInfo>().Single().Name);
             ComboBox filter = Ui.Find<ComboBox>(editor, "_FilterDataType");
             Assert.Equal(new[] { "(All)", "ST2", "SYSTEM_STANDARD" }, filter.Items.Cast<string>().ToArray());
 
@@ -247,6 +263,28 @@ namespace Tests
         [Fact]
         public void SubrangesAndArraysKeepTheDriversLimits()
         {
+            // A subrange's range is stored on OK and shown again on Edit.
+            HostNode node = new HostNode();
+            TagFile file = NewProfileFile(node);
+            Form editor = OpenEditor(node, file);
+            Select(editor, "_DataTypePage", null);
+            Ui.Run(() => Ui.Click(Ui.Find<Button>(editor, "_AddButton")), Ui.Ok(f =>
+            {
+                Ui.Find<ComboBox>(f, "_DataTypeSelectList").SelectedItem = "SUBRANGE";
+                Ui.Find<TextBox>(f, "_DataTypeName").Text = "SR1";
+                Ui.Find<ComboBox>(f, "_BaseType").SelectedItem = Def.TypeID.WORD;
+                Ui.Find<NumericUpDown>(f, "_LowRange").Value = 100;
+                Ui.Find<NumericUpDown>(f, "_HighRange").Value = 6000;
+            }));
+            string range = null;
+            Select(editor, "_DataTypePage", "SR1");
+            Ui.Run(() => Ui.Click(Ui.Find<Button>(editor, "_EditButton")), f =>
+            {
+                range = Ui.Find<ComboBox>(f, "_BaseType").Text + " " + Ui.Find<NumericUpDown>(f, "_LowRange").Value + ".." + Ui.Find<NumericUpDown>(f, "_HighRange").Value;
+                f.DialogResult = DialogResult.Cancel;
+            });
+            Assert.Equal("WORD 100..6000", range);
+
             EVVARA_MMCC_SubRangeInfo subrange = new EVVARA_MMCC_SubRangeInfo(false);
             decimal min, max;
             Assert.True(subrange.GetRange(Def.TypeID.YBCD_2, out min, out max));

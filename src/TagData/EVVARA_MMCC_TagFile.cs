@@ -125,7 +125,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                 foreach (BaseNameTagData MemberTag in DataType.MemberList)
                 {
                     // Validate the members that are defined within the structure
-                    if (IsPLCAddress(MemberTag.Name))
+                    if (IsPLCAddress(MemberTag.Name.Split(',')[0]))
                     {
 
                         return ((uint)StatusCodes.STATUS_CODE_NAME_IS_PLC_ADDR);

@@ -180,6 +180,18 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
         {
         }
 
+        /// <summary>The lower and upper limits of the range.</summary>
+        public decimal LowRange { get; set; }
+
+        public decimal HighRange { get; set; }
+
+        internal override void CopyTo(BaseSubDataType copy)
+        {
+            base.CopyTo(copy);
+            ((SubRangeInfo)copy).LowRange = LowRange;
+            ((SubRangeInfo)copy).HighRange = HighRange;
+        }
+
         /// <summary>Integer basic types (and the device integer types) may be subrange bases.</summary>
         public virtual bool IsSupportSubrangeBaseDataType(TypeID id)
         {

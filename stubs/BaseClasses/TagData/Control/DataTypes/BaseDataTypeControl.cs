@@ -103,7 +103,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			bool created = label == null;
 			if (created)
 			{
-				label = new Label();
+				label = new InfoLabel();
 				label.Name = INFO_LABEL_NAME;
 				label.AutoSize = false;
 				Controls.Add(label);
@@ -117,6 +117,21 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				// A new label goes below everything else and stays there.
 				label.SetBounds(0, Height - label.Height - 4, Width, label.Height);
 				label.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
+			}
+		}
+
+		/// <summary>
+		/// The note below an editor. Its height is set to Font.Height per line, into which Mono's
+		/// label draws no line of its font; this one draws what fits.
+		/// </summary>
+		internal class InfoLabel : Label
+		{
+			protected override void OnPaint(PaintEventArgs e)
+			{
+				using (Brush brush = new SolidBrush(ForeColor))
+				{
+					e.Graphics.DrawString(Text, Font, brush, ClientRectangle);
+				}
 			}
 		}
 

@@ -22,7 +22,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			_MyTypeID = STRING_TYPE_ID;
 			_lengthTitle = new Label();
 			_Length = new NumericUpDown();
-			_infoLabel = new Label();
+			_infoLabel = new InfoLabel();
 			((System.ComponentModel.ISupportInitialize)_Length).BeginInit();
 			SuspendLayout();
 

@@ -14,6 +14,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 	public class StructureDataTypeControl : BaseDataTypeControl
 	{
 		private bool _enableSort = true;
+		// Text typed while a member row is being made from the new row; null when none is.
+		private string _newRowText;
 
 		public StructureDataTypeControl(EditDataTypeControl parent)
 			: base(parent)
@@ -35,7 +37,47 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				grid.DefaultCellStyle.Font = grid.Font;
 				grid.RowTemplate.DefaultCellStyle.Font = grid.Font;
 				grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(NewRowBeginEdit);
+				grid.KeyPress += new KeyPressEventHandler(NewRowKeyPress);
+				foreach (DataGridViewColumn c in grid.Columns)
+				{
+					DataGridViewComboBoxColumn column = c as DataGridViewComboBoxColumn;
+					if (column != null)
+					{
+						MemberTypeCell cell = new MemberTypeCell();
+						cell.DisplayStyleForCurrentCellOnly = column.DisplayStyleForCurrentCellOnly;
+						column.CellTemplate = cell;
+					}
+				}
 			}
+		}
+
+		// Mono's combo cell parses a chosen name only against the enum's names, so a tag file's own
+		// type can't be chosen; this cell takes a list entry's name back to its type number.
+		private class MemberTypeCell : DataGridViewComboBoxCell
+		{
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+				System.ComponentModel.TypeConverter formattedValueTypeConverter, System.ComponentModel.TypeConverter valueTypeConverter)
+			{
+				DataTypeItem item = FindItem(DataSource as IEnumerable ?? Items, o => o.TypeName.Equals(formattedValue));
+				return item != null ? item.TypeID : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+			}
+		}
+
+		// The first entry of a member-type list that matches, or null.
+		private static DataTypeItem FindItem(IEnumerable items, Predicate<DataTypeItem> match)
+		{
+			if (items != null)
+			{
+				foreach (object o in items)
+				{
+					DataTypeItem item = o as DataTypeItem;
+					if (item != null && match(item))
+					{
+						return item;
+					}
+				}
+			}
+			return null;
 		}
 
 		// Typing into the grid's new row makes a member row with the driver's defaults and edits
@@ -48,6 +90,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				return;
 			}
 			e.Cancel = true;
+			// Mono begins the edit again for each message of the key stroke: one row is made.
+			if (_newRowText != null)
+			{
+				return;
+			}
+			_newRowText = string.Empty;
 			int column = e.ColumnIndex;
 			BeginInvoke((MethodInvoker)delegate
 			{
@@ -55,7 +103,23 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				dataGridView_memberList_DefaultValuesNeeded(grid, new DataGridViewRowEventArgs(grid.Rows[row]));
 				grid.CurrentCell = grid[column, row];
 				grid.BeginEdit(true);
+				TextBox box = grid.EditingControl as TextBox;
+				if (box != null && _newRowText.Length > 0)
+				{
+					box.Text = _newRowText;
+					box.SelectionStart = box.TextLength;
+				}
+				_newRowText = null;
 			});
+		}
+
+		// The keys typed before the member row's editing box is there went to the grid.
+		private void NewRowKeyPress(object sender, KeyPressEventArgs e)
+		{
+			if (_newRowText != null && !char.IsControl(e.KeyChar))
+			{
+				_newRowText += e.KeyChar;
+			}
 		}
 
 		// A combo cell holding a type number is shown with the name of its list entry
@@ -68,20 +132,11 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 				return;
 			}
 			DataGridViewComboBoxColumn column = grid.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn;
-			IEnumerable items = column == null ? null : (column.DataSource as IEnumerable ?? column.Items);
-			if (items == null)
+			DataTypeItem item = column == null ? null : FindItem(column.DataSource as IEnumerable ?? column.Items, o => o.TypeID.Equals(e.Value));
+			if (item != null)
 			{
-				return;
-			}
-			foreach (object o in items)
-			{
-				DataTypeItem item = o as DataTypeItem;
-				if (item != null && item.TypeID.Equals(e.Value))
-				{
-					e.Value = item.TypeName;
-					e.FormattingApplied = true;
-					return;
-				}
+				e.Value = item.TypeName;
+				e.FormattingApplied = true;
 			}
 		}
 

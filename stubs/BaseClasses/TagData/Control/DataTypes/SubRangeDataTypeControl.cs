@@ -34,6 +34,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			_baseTitle.Location = new Point(0, 3);
 			_baseTitle.Size = new Size(100, 16);
 
+			_baseList.Name = "_BaseType";
 			_baseList.DropDownStyle = ComboBoxStyle.DropDownList;
 			_baseList.Location = new Point(104, 0);
 			_baseList.Size = new Size(272, 21);
@@ -44,6 +45,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			_rangeTitle.Location = new Point(0, 30);
 			_rangeTitle.Size = new Size(100, 16);
 
+			_min.Name = "_LowRange";
+			_max.Name = "_HighRange";
 			_min.Location = new Point(104, 27);
 			_min.Size = new Size(132, 20);
 			_max.Location = new Point(244, 27);
@@ -92,6 +95,11 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			SubRangeInfo info = OldDataType.SubInfo as SubRangeInfo;
 			int index = info != null ? _baseList.Items.IndexOf((TypeID)info.BaseType) : -1;
 			_baseList.SelectedIndex = index >= 0 ? index : Math.Min(0, _baseList.Items.Count - 1);
+			if (index >= 0)
+			{
+				_min.Value = info.LowRange;
+				_max.Value = info.HighRange;
+			}
 		}
 
 		protected override void GetTagDataTypeAdditionalInfo(ref TagDataType datatype)
@@ -105,6 +113,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 			string name = TagFile.GetDataTypeName((uint)id);
 			info.BaseType = (uint)id;
 			info.BaseTypeName = string.IsNullOrEmpty(name) ? id.ToString() : name;
+			info.LowRange = _min.Value;
+			info.HighRange = _max.Value;
 			datatype.SubInfo = info;
 		}
 
