@@ -54,7 +54,7 @@ namespace Tests
         {
             string path = WriteFiles("labels.csv", Labels(
                     "CMDA\tWORD\tplain", "CMDARR\tARRAY[0..1,0..2] of WORD\tarray", "CMDSTR\tSTRING[10]\ttext",
-                    "CMDST\tMotor\tstructure", "CMDPTR\tPOINTER\tpointer"),
+                    "CMDST\tMotor\tstructure", "CMDPTR\tPOINTER\tpointer", "CMDSPARE\tMixer\tno type file"),
                 "Motor.csv", "Motor\nClass\tLabel Name\tData Type\nVAR\tSpeed\tWORD\n");
             HostNode node = new HostNode();
             TagFile file = ProfileEditorTests.NewProfileFile(node);
@@ -67,10 +67,14 @@ namespace Tests
             Assert.StartsWith(TagDef.GetString("XML_INFO_IMPORT_SUCCESS"), texts[2]);
             Assert.Equal(new[] { "STRING(10)", "SYSTEM_STANDARD", "WORD[0..1,0..2]" },
                 file.DataTypes.Cast<TagDataType>().Select(t => t.Name).OrderBy(n => n).ToArray());
-            Assert.Equal(new[] { "CMDA|WORD|plain", "CMDARR|WORD[0..1,0..2]|array", "CMDST|Motor|structure", "CMDSTR|STRING(10)|text" },
+            // The refused structure Motor and the unknown Mixer are not in the profile: their commands are left out.
+            Assert.Equal(new[] { "CMDA|WORD|plain", "CMDARR|WORD[0..1,0..2]|array", "CMDSTR|STRING(10)|text" },
                 file.TagUdefType.Select(t => t.Name + "|" + t.TypeName + "|" + t.Comment).OrderBy(n => n).ToArray());
             Assert.Contains("CMDA", ProfileEditorTests.Rows(editor, "_TagView").First());
-            Assert.Contains("POINTER", File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "labels_import.log")));
+            string log = File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "labels_import.log"));
+            Assert.Contains("POINTER", log);
+            Assert.Contains("CMDST\tIts data type \"Motor\" is not in the profile.", log);
+            Assert.Contains("CMDSPARE\tIts data type \"Mixer\" is not in the profile.", log);
         }
 
         [Fact]

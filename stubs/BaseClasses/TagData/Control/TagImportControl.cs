@@ -205,21 +205,25 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			foreach (TagDataType dt in _dataTypeList)
 			{
 				RenumberTypes(dt);
-				LogItem(ImportLog.DataKind.DataType, dt.Name, _tagFile.AddTagDataType(dt, null, false));
+				uint code = _tagFile.AddTagDataType(dt, null, false);
+				LogItem(ImportLog.DataKind.DataType, dt.Name, code == 0 ? null : TagDef.GetErrorString(code, dt.Name));
 			}
+			// A command is imported only with a basic type or a data type that is in the profile.
 			foreach (TagInfo tag in _tagList)
 			{
 				uint no = _tagFile.GetDataTypeNo(tag.TypeName);
-				if (no != 0)
+				if (no == 0)
 				{
-					tag.Type = no;
+					LogItem(ImportLog.DataKind.Tag, tag.Name, string.Format("Its data type \"{0}\" is not in the profile.", tag.TypeName));
+					continue;
 				}
+				tag.Type = no;
 				uint code = _tagFile.IsValidTagInfo(tag, null, false);
 				if (code == 0)
 				{
 					_tagFile.SetTagInfo(null, tag);
 				}
-				LogItem(ImportLog.DataKind.Tag, tag.Name, code);
+				LogItem(ImportLog.DataKind.Tag, tag.Name, code == 0 ? null : TagDef.GetErrorString(code, tag.Name));
 			}
 
 			ImportCompleteShowDlg();
@@ -252,17 +256,17 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			}
 		}
 
-		// One import log line: imported, or why not.
-		private void LogItem(ImportLog.DataKind kind, string name, uint code)
+		// One import log line: imported (error null), or why not.
+		private void LogItem(ImportLog.DataKind kind, string name, string error)
 		{
-			if (code == 0)
+			if (error == null)
 			{
 				_ImportLog.AddLog(kind, LogList.LogKind.Comment, name, "Imported.");
 				_ImportLog[kind].SuccessCount += 1;
 			}
 			else
 			{
-				_ImportLog.AddLog(kind, LogList.LogKind.Error, name, TagDef.GetErrorString(code, name));
+				_ImportLog.AddLog(kind, LogList.LogKind.Error, name, error);
 				_ImportLog[kind].ErrorCount += 1;
 			}
 		}
