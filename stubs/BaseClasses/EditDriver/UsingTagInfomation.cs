@@ -76,7 +76,8 @@ namespace BradeVel.BaseClasses.EditDriver
         }
 
         /// <summary>
-        /// Renames the project's references to a tag; a null name drops them (the tag is going).
+        /// Drops the project's references to a tag (the tag is going); the driver always passes
+        /// null for name.
         /// </summary>
         public void SetTagName(ushort model, TagInfo tag, string name)
         {
@@ -87,23 +88,12 @@ namespace BradeVel.BaseClasses.EditDriver
             for (int i = _Addresses.Count - 1; i >= 0; i--)
             {
                 AddressInformation a = _Addresses[i];
-                if (!SameModel(a.Model, model) || !RefersTo(a.Address, tag.Name))
-                {
-                    continue;
-                }
-                if (name == null)
+                if (SameModel(a.Model, model) && RefersTo(a.Address, tag.Name))
                 {
                     _Addresses.RemoveAt(i);
                 }
-                else
-                {
-                    _Addresses[i] = new AddressInformation(a.Model, name + a.Address.Substring(tag.Name.Length));
-                }
             }
-            if (name == null)
-            {
-                tag.SetUsingFlag(false);
-            }
+            tag.SetUsingFlag(false);
         }
 
         private bool SameModel(ushort a, ushort b)

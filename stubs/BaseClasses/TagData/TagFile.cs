@@ -86,22 +86,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
             return new TagDataType(_UseUnicode);
         }
 
-        /// <summary>Host checks of a tag: present, named, not a duplicate unless OverWrite.</summary>
+        /// <summary>The driver overrides this.</summary>
         public virtual uint IsValidTagInfo(TagInfo info, bool OverWrite)
         {
-            if (info == null)
-            {
-                return (uint)StatusCodes.STATUS_CODE_INVALID_PARAM;
-            }
-            if (info.Name.Trim().Length == 0)
-            {
-                return (uint)StatusCodes.STATUS_CODE_INVALID_NAME;
-            }
-            if (!OverWrite && ContainsTagInfo(info.HashKey))
-            {
-                return (uint)StatusCodes.STATUS_CODE_DUPLICATED_NAME;
-            }
-            return (uint)StatusCodes.STATUS_CODE_NO_ERROR;
+            return 0;
         }
 
         /// <summary>The tag check as the tag editor asks it (the address info is not used here).</summary>
@@ -460,10 +448,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
             return _Tags.Remove(info);
         }
 
-        /// <summary>
-        /// Puts newType in oldType's place (same number), or appends it when oldType is null.
-        /// A rename is carried to the tags, members and elements that use the type.
-        /// </summary>
+        /// <summary>Puts newType in oldType's place (same number), or appends it when oldType is null.</summary>
         internal void SetTagDataType(TagDataType oldType, TagDataType newType)
         {
             int index = oldType != null ? _DataTypes.IndexOf(oldType) : -1;
@@ -473,25 +458,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
                 return;
             }
             _DataTypes[index] = newType;
-            string oldName = oldType.Name;
-            if (oldName == newType.Name)
-            {
-                return;
-            }
-            foreach (TagInfo tag in AllTagsAndMembers())
-            {
-                if (string.Equals(tag.TypeName, oldName, StringComparison.OrdinalIgnoreCase))
-                {
-                    tag.TypeName = newType.Name;
-                }
-            }
-            foreach (TagDataType dt in _DataTypes)
-            {
-                if (dt.SubInfo != null && string.Equals(dt.SubInfo.BaseTypeName, oldName, StringComparison.OrdinalIgnoreCase))
-                {
-                    dt.SubInfo.BaseTypeName = newType.Name;
-                }
-            }
         }
 
         private int IndexOfDataType(string name)

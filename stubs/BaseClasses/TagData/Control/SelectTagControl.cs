@@ -165,7 +165,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
             get { return GetTagFile() != null; }
         }
 
-        /// <summary>Asked before a profile is edited (null = always allowed).</summary>
+        /// <summary>Set by the driver's designer code; nothing asks it.</summary>
         public DelegateCanEditTagData CanEditTagData { get; set; }
 
         public EventHandler EditClicked
@@ -328,92 +328,19 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
         #region New / Edit
 
-        /// <summary>New: creates a profile with NewModel and opens the profile editor.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void NewClick(object sender, EventArgs e)
         {
-            if (_NewClicked != null)
-            {
-                _NewClicked(sender, e);
-            }
-            if (_DrvTagData == null)
-            {
-                return;
-            }
-            TagFile file = _DrvTagData.NewTagFileHelper();
-            file.Model = _NewModel;
-            file.Name = CreateNewTagDataName();
-            using (TagMainInfoForm form = NewTagMainInfoForm())
-            {
-                form.Initialize(_DrvProp, _DrvTagData, file);
-                if (form.ShowDialog(FindForm()) != DialogResult.OK || !_DrvTagData.SetTagFile(file))
-                {
-                    return;
-                }
-            }
-            _SelectedTagDataList.Items.Add(file.Name);
-            _SelectedTagDataList.SelectedItem = file.Name;
-            _ChangeStatus.AddNewAddedData(file.Model);
-            UpdateButtons();
-            ExpandWidth();
         }
 
-        /// <summary>Edit: opens the profile editor on a copy of the chosen profile.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void EditClick(object sender, EventArgs e)
         {
-            if (CanEditTagData != null && !CanEditTagData())
-            {
-                return;
-            }
-            if (_EditClicked != null)
-            {
-                _EditClicked(sender, e);
-            }
-            TagFile target = GetTagFile();
-            if (target == null)
-            {
-                return;
-            }
-            TagFile file = target.Clone();
-            if (file == null)
-            {
-                file = _DrvTagData.NewTagFileHelper();
-            }
-            InitTagFile(file);
-            using (TagMainInfoForm form = NewTagMainInfoForm())
-            {
-                form.Initialize(_DrvProp, _DrvTagData, file, _UsingTagInfo != null ? _UsingTagInfo.Clone() : null);
-                form.ViewMode = ViewMode;
-                if (form.ShowDialog(FindForm()) != DialogResult.OK)
-                {
-                    return;
-                }
-                _SelectedTagDataList.Items.Remove(target.Name);
-                if (!_DrvTagData.SetTagFile(file))
-                {
-                    return;
-                }
-                if (form.UsingTagInfomation != null && _UsingTagInfo != null)
-                {
-                    _UsingTagInfo.SetAddressInfo(form.UsingTagInfomation.GetAddressList());
-                }
-                _SelectedTagDataList.Items.Add(file.Name);
-                _SelectedTagDataList.SelectedItem = file.Name;
-                _ChangeStatus.ChangeStatus(file.Model, form.ChangeTagStatus);
-            }
-            ExpandWidth();
         }
 
-        /// <summary>Name for a new profile: the first free "TagDataNN".</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual string CreateNewTagDataName()
         {
-            for (int i = 1; i <= Math.Max(1, (int)_MaxTagCount); i++)
-            {
-                string name = string.Format("TagData{0:00}", i);
-                if (GetTagFile(name) == null)
-                {
-                    return name;
-                }
-            }
             return string.Empty;
         }
 
@@ -481,49 +408,15 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
         #region reference counts
 
-        /// <summary>Removes the profiles no node refers to (after a question).</summary>
+        /// <summary>The driver overrides this.</summary>
         public virtual bool RemoveUnuseTagData()
         {
-            if (_DrvTagData == null)
-            {
-                return false;
-            }
-            UpdateReferenceCount();
-            string message;
-            if (CreateDelCandidateTagNames(out message) > 0
-                && MessageBox.Show(FindForm(), TagDef.GetString("MSG_DELETE_FILE") + "\r\n\t" + message,
-                    TagDef.GetString("TITLE_DELETE_FILE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-            {
-                return false;
-            }
-            foreach (TagFile file in Files())
-            {
-                if (file.ReferenceCount <= 0)
-                {
-                    _DrvTagData.RemoveTagFile(file.Model);
-                    _SelectedTagDataList.Items.Remove(file.Name);
-                    _ChangeStatus.DeleteData(file.Model);
-                }
-            }
-            return true;
+            return false;
         }
 
-        /// <summary>The chosen profile gains the node's reference, the saved one loses it.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void UpdateReferenceCount()
         {
-            if (_DrvTagData == null)
-            {
-                return;
-            }
-            TagFile saved = _DrvTagData[_InitModel];
-            TagFile chosen = GetTagFile();
-            if (saved != null && chosen != null
-                && _DrvTagData.MaskModel(saved.Model).Equals(_DrvTagData.MaskModel(chosen.Model)))
-            {
-                return;
-            }
-            DecrementReferenceCount(saved);
-            IncrementReferenceCount(chosen);
         }
 
         /// <summary>Number of profiles nobody refers to; message = their names.</summary>

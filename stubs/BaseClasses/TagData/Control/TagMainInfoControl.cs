@@ -220,33 +220,14 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
         #region filter
 
-        /// <summary>Fills the data-type filter: the base entries, then the user types.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void UpdateDataTypeFilter()
         {
-            string before = _FilterDataType.SelectedItem as string;
-            UpdateUserDataTypeItem();
-            _FilterDataType.Items.Clear();
-            _FilterDataType.Items.AddRange(_BaseDataTypelist.ToArray());
-            _FilterDataType.Items.AddRange(_UserDataTypelist.ToArray());
-            int index = before != null ? _FilterDataType.Items.IndexOf(before) : -1;
-            _FilterDataType.SelectedIndex = index >= 0 ? index : 0;
         }
 
-        /// <summary>Collects the names of the file's data types.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void UpdateUserDataTypeItem()
         {
-            _UserDataTypelist.Clear();
-            if (_TagFile == null)
-            {
-                return;
-            }
-            foreach (TagDataType dt in _TagFile.DataTypes)
-            {
-                if (!_UserDataTypelist.Contains(dt.Name))
-                {
-                    _UserDataTypelist.Add(dt.Name);
-                }
-            }
         }
 
         /// <summary>Applies the data-type filter.</summary>
@@ -360,31 +341,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
             UpdateButtonEnabled();
         }
 
-        /// <summary>Edit button: edits the selected row of the page shown.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual void EditClick(object sender, EventArgs e)
         {
-            if (_TagListView == null)
-            {
-                return;
-            }
-            bool ok = false;
-            switch (_TagListView.GetCurrentPage())
-            {
-                case TAGLISTVIEW_PAGE_INFO.KIND.TAG:
-                    ok = EditTag();
-                    break;
-                case TAGLISTVIEW_PAGE_INFO.KIND.DATA_TYPE:
-                    ok = EditDataType();
-                    break;
-                case TAGLISTVIEW_PAGE_INFO.KIND.SCOPE:
-                    ok = EditScope();
-                    break;
-            }
-            UpdateButtonEnabled();
-            if (ok)
-            {
-                _ChangeTagStatus = CHANGE_TAG_STATUS.EDITED;
-            }
         }
 
         private void DeleteClick(object sender, EventArgs e)
@@ -539,78 +498,16 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
         #region delete
 
-        /// <summary>Deletes the selected data types (top-level rows) after a question.</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual bool DeleteDataType()
         {
-            SelectedTreeListViewItemCollection items = _TagListView.SeletedDataTypeInfo();
-            if (items.Count == 0 || MessageBox.Show(FindForm(), "Delete the selected data types?", Caption,
-                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-            {
-                return false;
-            }
-            bool deleted = false;
-            foreach (TreeListViewItem item in items)
-            {
-                if (item.Parent != null)
-                {
-                    continue;
-                }
-                TagDataType dt = TagListViewControl.DataTypeOf(item);
-                uint ret = _TagFile.RemoveDataType(dt);
-                if (ret == 0)
-                {
-                    _TagListView.RemoveDataTypeInfo(dt);
-                    deleted = true;
-                }
-                else
-                {
-                    MessageBox.Show(FindForm(), string.Format(TagDef.GetErrorString(ret, string.Empty), dt.Name),
-                        Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                }
-            }
-            return deleted;
+            return false;
         }
 
-        /// <summary>Deletes the selected tags after a question (tags in use ask again).</summary>
+        /// <summary>The driver overrides this.</summary>
         protected virtual bool DeleteTag()
         {
-            SelectedTreeListViewItemCollection items = _TagListView.SelectedTagInfo();
-            if (items.Count == 0 || MessageBox.Show(FindForm(), "Delete the selected tags?", Caption,
-                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-            {
-                return false;
-            }
-            TagDataConfirmForm.TagDataDialogResult result = TagDataConfirmForm.TagDataDialogResult.CANCEL;
-            bool deleted = false;
-            foreach (TreeListViewItem item in items)
-            {
-                TagInfo tag = TagListViewControl.TagOf(item);
-                if (tag == null)
-                {
-                    continue;
-                }
-                if (tag.GetUsingFlag())
-                {
-                    if (NeedConfirmDelete(result))
-                    {
-                        using (TagDataConfirmForm confirm = new TagDataConfirmForm(Caption,
-                            string.Format("\"{0}\" is in use. Delete it?", tag.Name), SystemIcons.Exclamation))
-                        {
-                            confirm.ShowDialog(FindForm());
-                            result = confirm.DlgResult;
-                        }
-                    }
-                    if (!CanDeleteTag(result))
-                    {
-                        continue;
-                    }
-                }
-                if (DeleteTagInfo(tag))
-                {
-                    deleted = true;
-                }
-            }
-            return deleted;
+            return false;
         }
 
         protected virtual bool DeleteScope()
