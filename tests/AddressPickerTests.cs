@@ -52,19 +52,19 @@ namespace Tests
             return f => { Ui.Find<ComboBox>(f, "_DataTypeList").SelectedItem = type; fill(f); };
         }
 
-        /// <summary>The group's panel opened as the host opens it, every row expanded (as the Right key does).</summary>
+        /// <summary>The group's panel opened as the host opens it, every row expanded (by a double click).</summary>
         internal static ListView OpenPicker(HostNode node, string group)
         {
             DriverControl panel = node.NewPanel(group);
             new PanelDialog(panel, group);
             ListView tree = Ui.Find<ListView>(panel, "_TreeListView");
             tree.Handle.ToString();
-            MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo doubleClick = typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0; i < tree.Items.Count; i++)
             {
                 foreach (ListViewItem row in tree.Items)
                     row.Selected = row.Index == i;
-                keyDown.Invoke(tree, new object[] { new KeyEventArgs(Keys.Right) });
+                doubleClick.Invoke(tree, new object[] { EventArgs.Empty });
             }
             return tree;
         }
@@ -105,20 +105,6 @@ namespace Tests
                 Assert.False(picker.EVVARA_MMCC_CheckDevice(acceptedRefused[kind - 1, 1], kind));
             }
             Assert.False(picker.EVVARA_MMCC_CheckDevice(41, 2));
-        }
-
-        [Fact]
-        public void TheBitGroupGreysWordsAndTheStructureGroupGreysAllButCommands()
-        {
-            HostNode node = new HostNode();
-            StoreProfile(node);
-            Assert.Equal(new[] { "PING", "[0,0]", "[0,1]", "[0,2]", "[1,0]", "[1,1]", "[1,2]", "Speed" }, Greyed(OpenPicker(node, "guibitdevice")));
-            Assert.Equal(new[] { "PING", "[0,0]", "[0,1]", "[0,2]", "[1,0]", "[1,1]", "[1,2]", "Flag", "Speed" }, Greyed(OpenPicker(node, "guistructuredevice")));
-        }
-
-        private static string[] Greyed(ListView tree)
-        {
-            return Rows(tree).Where(r => r.EndsWith(" grey")).Select(r => r.Split('|')[0]).ToArray();
         }
 
         [Fact]

@@ -19,8 +19,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
 
         // Rows the tree may hold at most.
         private const int MaxNodes = 5000;
-        // Nesting depth of user types followed at most (guards self-referring types).
-        private const int MaxDepth = 8;
 
         /// <summary>What a data type number may be used for.</summary>
         public class DeviceInfo
@@ -46,7 +44,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
         private TagFile _TagFile;
         private bool _ColumnsMade;
         private bool _OverLimit;
-        private int _Depth;
         // Address of the array row being filled and the indices of its last element.
         private string _ArrayAddress = string.Empty;
         private int[] _LastIndices = new int[0];
@@ -164,23 +161,11 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             return true;
         }
 
-        /// <summary>Adds a row (greyed when not valid for the group); false = tree full.</summary>
+        /// <summary>Adds a row; false = tree full (the driver's override does the work).</summary>
         protected virtual bool SetItem(uint TagType, string[] Item, TreeListViewItem ParentNode, out TreeListViewItem ChildNode)
         {
-            if (!AddNode(Item, ParentNode, out ChildNode))
-            {
-                return false;
-            }
-            GrayOutItem(TagType, ChildNode);
-            if (Group == "guibitdevice")
-            {
-                int count = GetLeafBitCount(TagType);
-                if (count > 0)
-                {
-                    ChildNode.SetExpandMemberInfo(count, new TreeListViewItem.DelegateExpandMember(SetBitItem));
-                }
-            }
-            return true;
+            ChildNode = null;
+            return false;
         }
 
         /// <summary>
@@ -215,14 +200,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             return true;
         }
 
-        /// <summary>Greys a row whose type does not suit the group (bits / words).</summary>
+        /// <summary>Greys a row whose type does not suit the group (the driver's override does the work).</summary>
         protected virtual void GrayOutItem(uint TagType, TreeListViewItem CurrentNode)
         {
-            bool isBit = TagType == 1;
-            if ((Group == "guibitdevice" && !isBit) || (Group == "guiworddevice" && isBit))
-            {
-                CurrentNode.ForeColor = GetGrayOutColor();
-            }
         }
 
         protected Color GetGrayOutColor()
@@ -275,104 +255,54 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
         /// <summary>Adds the members of a structure type (or the elements of an array type) below a row.</summary>
         protected void SetTreeListViewNodeItemsBranch(TagInfo tag, TagDataType dt, TreeListViewItem node, uint offset, uint state)
         {
-            if (dt == null || node == null || _OverLimit || _Depth >= MaxDepth)
+            if (dt == null || node == null || _OverLimit)
             {
                 return;
             }
-            _Depth++;
-            try
+            ArrayInfo ai = dt.SubInfo as ArrayInfo;
+            if (ai != null)
             {
-                ArrayInfo ai = dt.SubInfo as ArrayInfo;
-                if (ai != null)
-                {
-                    AddArrayElements(tag, ai, node, offset, state);
-                    return;
-                }
-                StructureInfo si = dt.SubInfo as StructureInfo;
-                if (si == null || si.MemberList == null)
-                {
-                    return;
-                }
-                foreach (TagInfo member in si.MemberList)
-                {
-                    TreeListViewItem child;
-                    if (!SetItem(member.Type, NewItems(TagListViewControl.MemberName(member), member.Type), node, out child))
-                    {
-                        _OverLimit = true;
-                        return;
-                    }
-                    child.Data = member;
-                    if (_TagFile.IsUserDefinedDataType(member.Type))
-                    {
-                        SetTreeListViewNodeItemsBranch(tag, UserType(member.Type),
-                            child, offset + MemberOffset(member), state | 2);
-                    }
-                    if (_OverLimit)
-                    {
-                        return;
-                    }
-                }
+                AddArrayElements(tag, ai, node, offset, state);
+                return;
             }
-            finally
+            StructureInfo si = dt.SubInfo as StructureInfo;
+            if (si == null || si.MemberList == null)
             {
-                _Depth--;
+                return;
+            }
+            foreach (TagInfo member in si.MemberList)
+            {
+                TreeListViewItem child;
+                if (!SetItem(member.Type, NewItems(TagListViewControl.MemberName(member), member.Type), node, out child))
+                {
+                    _OverLimit = true;
+                    return;
+                }
+                child.Data = member;
+                if (_TagFile.IsUserDefinedDataType(member.Type))
+                {
+                    SetTreeListViewNodeItemsBranch(tag, UserType(member.Type),
+                        child, offset + MemberOffset(member), state | 2);
+                }
+                if (_OverLimit)
+                {
+                    return;
+                }
             }
         }
 
-        /// <summary>
-        /// Adds the element rows of one array dimension (the last dimension makes the rows,
-        /// the others recurse); false when nothing could be made.
-        /// </summary>
+        /// <summary>Adds the element rows of one array dimension (the driver's override does the work).</summary>
         protected virtual bool SetTreeListViewNodeArrayDimension(TagInfo StartTagInfo, int CurrentDimensionPos, ArrayInfo DataArrayInfo,
             TreeListViewItem ParentNode, int[] EachCurrentNum, uint AddressOffsetTop, uint State, ref bool OverLimit)
         {
-            ArrayInfo.DimensionInfo dim = (ArrayInfo.DimensionInfo)DataArrayInfo.DimensionList[CurrentDimensionPos];
-            uint realType = 0;
-            if (!GetBaseTypeForPointerAlias(DataArrayInfo.BaseType, ref realType))
-            {
-                return false;
-            }
-            for (long n = dim.LowerBound; n <= dim.UpperBound; n++)
-            {
-                if (OverLimit)
-                {
-                    return false;
-                }
-                if (CurrentDimensionPos + 1 < DataArrayInfo.DimensionList.Count)
-                {
-                    SetTreeListViewNodeArrayDimension(StartTagInfo, CurrentDimensionPos + 1, DataArrayInfo, ParentNode,
-                        EachCurrentNum, AddressOffsetTop, State, ref OverLimit);
-                }
-                else
-                {
-                    uint offset = UpdateAddressOffsetArrayDimension(AddressOffsetTop, DataArrayInfo, EachCurrentNum);
-                    string[] items = NewItems(GetStringArrayDimension(CurrentDimensionPos, EachCurrentNum), DataArrayInfo.BaseType);
-                    items[2] = GetAddressStringArrayDimension(StartTagInfo, offset, DataArrayInfo);
-                    TreeListViewItem node;
-                    if (!SetItem(realType, items, ParentNode, out node))
-                    {
-                        OverLimit = true;
-                        return false;
-                    }
-                    if (_TagFile.IsUserDefinedDataType(DataArrayInfo.BaseType))
-                    {
-                        SetTreeListViewNodeItemsBranch(StartTagInfo, UserType(DataArrayInfo.BaseType), node, offset, State | 2);
-                    }
-                }
-                EachCurrentNum[CurrentDimensionPos]++;
-                if (dim.UpperBound < EachCurrentNum[CurrentDimensionPos])
-                {
-                    EachCurrentNum[CurrentDimensionPos] = dim.LowerBound;
-                }
-            }
-            return true;
+            return false;
         }
 
         /// <summary>Follows pointer types to the type they point at; false = unknown type.</summary>
         protected bool GetBaseTypeForPointerAlias(uint baseType, ref uint realType)
         {
             uint type = baseType;
-            for (int i = 0; i < MaxDepth; i++)
+            while (true)
             {
                 if (_TagFile == null || !_TagFile.IsUserDefinedDataType(type))
                 {
@@ -388,7 +318,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
                 realType = type;
                 return true;
             }
-            return false;
         }
 
         /// <summary>Element offset: top + the element's position (in elements, last index fastest).</summary>
@@ -438,7 +367,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
         {
             _Tree.ClearNodes();
             _OverLimit = false;
-            _Depth = 0;
             _TagFile = LoadProfile();
             if (!_ColumnsMade)
             {

@@ -114,20 +114,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             _Model = model;
         }
 
-        /// <summary>
-        /// As the 2-argument form; isCheckedView[page] shows check boxes on that page
-        /// (TAG, DATA_TYPE, SCOPE), isSelectFamilyItems[page] makes a check also check the
-        /// row's children.
-        /// </summary>
+        /// <summary>As the 2-argument form (the stand-in shows no check boxes).</summary>
         public virtual void Initialize(IDriverAPIs DrvAPIs, ushort model, bool[] isCheckedView, bool[] isSelectFamilyItems)
         {
             Initialize(DrvAPIs, model);
-            TreeListView[] views = { _TagView, _DataTypeView, _ScopeView };
-            for (int i = 0; i < views.Length; i++)
-            {
-                views[i].CheckBoxes = isCheckedView != null && i < isCheckedView.Length && isCheckedView[i];
-                views[i].CheckFamily = isSelectFamilyItems != null && i < isSelectFamilyItems.Length && isSelectFamilyItems[i];
-            }
         }
 
         /// <summary>Sort order of the tag page.</summary>

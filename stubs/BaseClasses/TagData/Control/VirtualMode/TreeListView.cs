@@ -8,8 +8,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
 {
     /// <summary>
     /// A ListView in detail view that shows a tree: child rows are indented under their
-    /// parent, "+" / "-" marks rows that can be expanded (click the mark, double-click the row,
-    /// or use the Right / Left keys).
+    /// parent, "+" / "-" marks rows that can be expanded (double-click the row).
     /// </summary>
     public class TreeListView : ListView
     {
@@ -83,9 +82,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             set { _Comparer = value; }
         }
 
-        /// <summary>Checking a row also checks its children.</summary>
-        internal bool CheckFamily { get; set; }
-
         internal TreeListViewItem AddNode(string[] items, TreeListViewItem parent)
         {
             TreeListViewItem node = new TreeListViewItem(items, parent);
@@ -122,13 +118,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             return new SelectedTreeListViewItemCollection(SelectedNodes());
         }
 
-        /// <summary>Shows and selects one row (its parents are expanded).</summary>
+        /// <summary>Shows and selects one row (its parents must be expanded).</summary>
         internal void SelectNode(TreeListViewItem node)
         {
-            for (TreeListViewItem p = node.Parent; p != null; p = p.Parent)
-            {
-                p.Expand();
-            }
             UpdateView();
             foreach (ListViewItem row in Items)
             {
@@ -141,23 +133,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             }
         }
 
-        internal void Toggle(TreeListViewItem node)
-        {
-            if (!node.HasChildren)
-            {
-                return;
-            }
-            if (node.Expanded)
-            {
-                node.Expanded = false;
-            }
-            else
-            {
-                node.Expand();
-            }
-            UpdateView();
-        }
-
         #endregion
 
         protected override void OnSelectedIndexChanged(EventArgs e)
@@ -168,81 +143,24 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             }
         }
 
-        protected override void OnItemChecked(ItemCheckedEventArgs e)
-        {
-            if (_Rebuilding)
-            {
-                return;
-            }
-            TreeListViewItem node = e.Item.Tag as TreeListViewItem;
-            if (node != null)
-            {
-                node.Checked = e.Item.Checked;
-                if (CheckFamily)
-                {
-                    SetChecked(node.Children, node.Checked);
-                    _Rebuilding = true;
-                    foreach (ListViewItem row in Items)
-                    {
-                        TreeListViewItem n = (TreeListViewItem)row.Tag;
-                        row.Checked = n.Checked;
-                    }
-                    _Rebuilding = false;
-                }
-            }
-            base.OnItemChecked(e);
-        }
-
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            ListViewItem row = GetItemAt(e.X, e.Y);
-            TreeListViewItem node = row != null ? row.Tag as TreeListViewItem : null;
-            if (node != null && node.HasChildren)
-            {
-                // The "+" / "-" mark sits after the indent of the first column.
-                int markLeft = row.Bounds.Left + TextRenderer.MeasureText(Prefix(node.Level), Font).Width;
-                if (e.X >= markLeft - 4 && e.X <= markLeft + 14)
-                {
-                    Toggle(node);
-                    return;
-                }
-            }
-            base.OnMouseClick(e);
-        }
-
         protected override void OnDoubleClick(EventArgs e)
         {
             List<TreeListViewItem> selected = SelectedNodes();
             if (selected.Count == 1 && selected[0].HasChildren)
             {
-                Toggle(selected[0]);
+                TreeListViewItem node = selected[0];
+                if (node.Expanded)
+                {
+                    node.Expanded = false;
+                }
+                else
+                {
+                    node.Expand();
+                }
+                UpdateView();
                 return;
             }
             base.OnDoubleClick(e);
-        }
-
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            List<TreeListViewItem> selected = SelectedNodes();
-            if (selected.Count == 1)
-            {
-                TreeListViewItem node = selected[0];
-                if (e.KeyCode == Keys.Right && node.HasChildren && !node.Expanded)
-                {
-                    Toggle(node);
-                    SelectNode(node);
-                    e.Handled = true;
-                    return;
-                }
-                if (e.KeyCode == Keys.Left && node.Expanded)
-                {
-                    Toggle(node);
-                    SelectNode(node);
-                    e.Handled = true;
-                    return;
-                }
-            }
-            base.OnKeyDown(e);
         }
 
         #region helpers
@@ -269,7 +187,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             ListViewItem row = new ListViewItem(texts);
             row.Tag = node;
             row.ForeColor = node.ForeColor;
-            row.Checked = node.Checked;
             Items.Add(row);
             if (selected.Contains(node))
             {
@@ -317,15 +234,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
                 }
             }
             return nodes;
-        }
-
-        private static void SetChecked(List<TreeListViewItem> nodes, bool value)
-        {
-            foreach (TreeListViewItem n in nodes)
-            {
-                n.Checked = value;
-                SetChecked(n.Children, value);
-            }
         }
 
         private static int CountOf(TreeListViewItem node)

@@ -51,8 +51,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
 
         internal bool Expanded { get; set; }
 
-        internal bool Checked { get; set; }
-
         /// <summary>What the row shows (a TagInfo, a TagDataType, ...), or null.</summary>
         internal object Data { get; set; }
 
