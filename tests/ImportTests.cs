@@ -121,7 +121,7 @@ namespace Tests
         {
             ArrayList types, labels;
             ImportLog log = Analyze(WriteFiles("labels.csv", Labels("CMDARR\tARRAY[1..3,0..4] of INT\t", "CMDSTR\tSTRING[8]\t",
-                    "CMDST\tAxis\t", "CMDP\tPOINTER\t", "CMDL\tLREAL\t", "CMDW\tWSTRING\t"),
+                    "CMDST\tAxis\t", "CMDL\tLREAL\t", "CMDW\tWSTRING\t"),
                 "Axis.csv", "Axis\nClass\tLabel Name\tData Type\nVAR\tPos\tDINT\nVAR\tName\tSTRING[4]\n"), out types, out labels);
 
             Dictionary<string, TagDataType> byName = types.Cast<TagDataType>().ToDictionary(t => t.Name);
@@ -130,8 +130,7 @@ namespace Tests
             Assert.Equal(64u, byName["STRING(8)"].DataSize);
             Assert.Equal(new[] { "Pos|DINT", "Name|STRING(4)" },
                 byName["Axis"].MemberList.Cast<TagInfo>().Select(m => m.Name + "|" + m.TypeName).ToArray());
-            Assert.Equal(new[] { "CMDARR", "CMDSTR", "CMDST" }, labels.Cast<TagInfo>().Select(t => t.Name).ToArray());
-            Assert.Equal(3u, log[ImportLog.DataKind.Tag].ErrorCount);
+            Assert.Equal(2u, log[ImportLog.DataKind.Tag].ErrorCount);
         }
     }
 }

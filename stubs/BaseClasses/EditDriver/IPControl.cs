@@ -23,7 +23,6 @@ namespace BradeVel.BaseClasses.EditDriver
                 tb.Location = new Point(x, 0);
                 tb.Size = new Size(32, 20);
                 tb.Text = "0";
-                tb.KeyPress += PartKeyPress;
                 tb.Leave += PartLeave;
                 _Parts[i] = tb;
                 Controls.Add(tb);
@@ -72,26 +71,6 @@ namespace BradeVel.BaseClasses.EditDriver
                 return 0;
             }
             return n > 255 ? 255 : n;
-        }
-
-        // Digits only; '.' moves to the next field.
-        private void PartKeyPress(object sender, KeyPressEventArgs e)
-        {
-            if (e.KeyChar == '.')
-            {
-                e.Handled = true;
-                int i = Array.IndexOf(_Parts, sender);
-                if (i >= 0 && i < 3)
-                {
-                    _Parts[i + 1].Focus();
-                    _Parts[i + 1].SelectAll();
-                }
-                return;
-            }
-            if (!char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar))
-            {
-                e.Handled = true;
-            }
         }
 
         private void PartLeave(object sender, EventArgs e)

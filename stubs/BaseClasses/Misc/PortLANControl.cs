@@ -15,7 +15,6 @@ namespace Misc
         public enum enMode
         {
             TCP_SERVER,
-            TCP_CLIENT,
         }
 
         public PortLANControl()
@@ -43,15 +42,10 @@ namespace Misc
             ResumeLayout(false);
         }
 
-        /// <summary>Mode of the port.</summary>
+        /// <summary>Mode of the port (the labels are those of TCP_SERVER).</summary>
         public enMode TcpMode
         {
-            set
-            {
-                // The own-port label tells which side listens.
-                Control label = ControlGet("label1");
-                label.Text = value == enMode.TCP_SERVER ? "Own port (listen):" : "Own port:";
-            }
+            set { }
         }
 
         // One "label: spin [unit]" row.

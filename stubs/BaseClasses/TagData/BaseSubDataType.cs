@@ -53,38 +53,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 
         public ushort AdditionalInfo { get; set; }
 
-        /// <summary>
-        /// 0 = valid; 27 = no members; 29 = a member without a name; 28 = a member name used
-        /// twice (the part before a ',' counts). error_member is the failing member.
-        /// </summary>
+        /// <summary>0 = valid (the driver's structure info does the checks).</summary>
         public virtual uint IsValid(out TagInfo error_member)
         {
             error_member = null;
-            if (MemberList.Count < 1)
-            {
-                return 27;
-            }
-            ArrayList names = new ArrayList();
-            foreach (TagInfo member in MemberList)
-            {
-                string name = member.Name;
-                int comma = name.IndexOf(',');
-                if (comma > 0)
-                {
-                    name = name.Substring(0, comma);
-                }
-                if (name.Trim().Length == 0)
-                {
-                    error_member = member;
-                    return 29;
-                }
-                if (names.Contains(name))
-                {
-                    error_member = member;
-                    return 28;
-                }
-                names.Add(name);
-            }
             return 0;
         }
 

@@ -4,10 +4,9 @@ using System.IO;
 
 namespace BradeVel.BaseClasses.EditDriver.TagData
 {
-    /// <summary>Progress counter handed to the progress form (items done).</summary>
+    /// <summary>Progress counter handed to the progress form.</summary>
     public class Counter
     {
-        public uint Count { get; set; }
     }
 
     /// <summary>Something that owns a progress counter.</summary>
@@ -78,9 +77,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
             AddLog(kind, lk, name, TagDef.GetString(resourceKey));
         }
 
-        /// <summary>
-        /// Writes one tab-separated line per entry: work, item kind, log kind, name, message.
-        /// </summary>
         /// <summary>Takes over the errors of another log (lines and counts).</summary>
         internal void AddErrorsOf(ImportLog other)
         {
@@ -96,6 +92,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
             _DataTypeCounts.ErrorCount += other._DataTypeCounts.ErrorCount;
         }
 
+        /// <summary>
+        /// Writes one tab-separated line per entry: work, item kind, log kind, name, message.
+        /// </summary>
         public void WriteTo(string path)
         {
             File.WriteAllLines(path, _Lines.ToArray());

@@ -68,7 +68,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
         {
             { "MSG_DELETE_FILE", "The following tag data is no longer used and will be deleted. Continue?" },
             { "TITLE_DELETE_FILE", "Delete tag data" },
-            { "IMPORT_FILTER_MODEL", "Tag data files (*.xml)|*.xml|All files (*.*)|*.*" },
+            { "IMPORT_FILTER_MODEL", "Tag data files (*.xml)|*.xml" },
             { "FILE_SETTING_MISMATCH", "The file does not match the settings of this driver." },
             { "XML_INFO_IMPORT_SUCCESS", "The import has finished." },
             { "XML_INFO_ANALYZE_SUCCESS", "Analysed." },

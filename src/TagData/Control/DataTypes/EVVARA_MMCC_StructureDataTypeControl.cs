@@ -580,8 +580,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 
 		protected void dataGridView_memberList_ChangeRowCount()
 		{
-			// With no new row, NewRowIndex is -1 and indexing Rows with it would throw. That is
-			// also the case for a moment while the grid binds or is disposed.
+			// With no new row, NewRowIndex is -1 and indexing Rows with it would throw. Mono's grid
+			// also gives -1 for a moment while it binds or is disposed.
 			if (!dataGridView_memberList.AllowUserToAddRows || dataGridView_memberList.NewRowIndex < 0)
 			{
 				return;

@@ -67,18 +67,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			PerformLayout();
 		}
 
-		/// <summary>Adds the data type of the selected kind; 0 = added, 255 = error already shown.</summary>
+		/// <summary>0 = the data type was added (the form then closes).</summary>
 		public virtual uint Add()
 		{
-			BaseDataTypeControl ctrl = GetSelectedCtrl();
-			uint ret = ctrl != null ? ctrl.AddTagDataType(_DataTypeName.Text.Trim()) : UInt32.MaxValue;
-			if (ret != 255 && ret != TagDef.NO_ERR)
-			{
-				System.Windows.Forms.Form form = FindForm();
-				MessageBox.Show(form, TagDef.GetErrorString(ret, _DataTypeName.Text), form != null ? form.Text : string.Empty,
-					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-			}
-			return ret;
+			return 0;
 		}
 
 		/// <summary>The editor of the selected kind, or null.</summary>

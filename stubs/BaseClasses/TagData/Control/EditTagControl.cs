@@ -71,39 +71,16 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			PerformLayout();
 		}
 
-		/// <summary>Adds the basic type names the tag file supports.</summary>
 		protected virtual void UpdateDataTypeList4Basic()
 		{
-			foreach (TagDataType.TypeID id in _TagFile.GetSupportedBasicDataTypeIDs())
-			{
-				string name = _TagFile.GetDataTypeName((uint)id);
-				if (!string.IsNullOrEmpty(name))
-				{
-					_DataTypeList.Items.Add(name);
-				}
-			}
 		}
 
-		/// <summary>Adds the names of the tag file's own data types.</summary>
 		protected virtual void UpdateDataTypeList4UserDefined()
 		{
-			foreach (TagDataType dt in _TagFile.DataTypes)
-			{
-				_DataTypeList.Items.Add(dt.Name);
-			}
 		}
 
-		/// <summary>Selects the edited tag's type, else the first entry.</summary>
 		protected virtual void SetDefaultDataTypeInfo()
 		{
-			if (_EditMode && _OldTagInfo != null)
-			{
-				_DataTypeList.Text = _OldTagInfo.TypeName;
-			}
-			else if (_DataTypeList.Items.Count > 0)
-			{
-				_DataTypeList.SelectedIndex = 0;
-			}
 		}
 
 		/// <summary>Copies driver-specific fields into the new tag; false keeps the editor open.</summary>
@@ -120,8 +97,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		/// <summary>0 = the tag may be stored, else an error code for TagDef.GetErrorString.</summary>
 		protected virtual uint IsValid(TagInfo info, object addrInfo)
 		{
-			bool overWrite = _EditMode && _OldTagInfo != null && _OldTagInfo.HashKey == info.HashKey;
-			return _TagFile.IsValidTagInfo(info, addrInfo, overWrite);
+			return 0;
 		}
 
 		/// <summary>Fills the editor (called by EditTagForm.Initialize).</summary>

@@ -12,8 +12,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 {
 	/// <summary>
 	/// Import page: choose a file, analyse it (vendor formats through the driver's AnalyzeVender),
-	/// look at what was found, then import. The analysed data types and tags are handed to the
-	/// caller through DataTypeList and TagList; the caller adds them to its tag file.
+	/// look at what was found, then import: Import adds the analysed data types and tags to the
+	/// tag file itself.
 	/// </summary>
 	public class TagImportControl : UserControl
 	{
@@ -112,36 +112,21 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			get { return 1; }
 		}
 
-		/// <summary>
-		/// Reads a file in a driver's own format. The host has no such format, so the base
-		/// reports a fatal error and finds nothing.
-		/// </summary>
+		/// <summary>Reads a file in a driver's own format.</summary>
 		protected virtual ImportLog AnalyzeVender(TagDataProgressForm progDlg, ImportFileInfo importFileInfo,
 			out ExportDriverInfo ExportInfo, out ArrayList DataTypeList, out ArrayList TagList,
 			out ArrayList ScopeList, out ArrayList AddrInfoList)
 		{
 			ExportInfo = null;
-			DataTypeList = new ArrayList();
-			TagList = new ArrayList();
-			ScopeList = new ArrayList();
-			AddrInfoList = new ArrayList();
-			ImportLog log = new ImportLog(ImportLog.WorkKind.Analyze, importFileInfo.FilePath);
-			log.FatalError = (uint)StatusCodes.STATUS_CODE_INVALID_PARAM;
-			return log;
+			DataTypeList = null;
+			TagList = null;
+			ScopeList = null;
+			AddrInfoList = null;
+			return null;
 		}
 
-		/// <summary>Tells the user about items the analysis could not read.</summary>
 		protected virtual void AnalyzeCompleteShowDlg()
 		{
-			if (_AnalyzeLog == null)
-			{
-				return;
-			}
-			uint errors = _AnalyzeLog[ImportLog.DataKind.DataType].ErrorCount + _AnalyzeLog[ImportLog.DataKind.Tag].ErrorCount;
-			if (errors != 0)
-			{
-				ShowMessage(string.Format("{0} item(s) could not be read.", errors), MessageBoxIcon.Exclamation);
-			}
 		}
 
 		/// <summary>Tells the user that the import is done.</summary>
@@ -281,11 +266,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_tagList = null;
 			ShowAnalyzed(new ArrayList(), new ArrayList());
 
-			if (!System.IO.File.Exists(path))
-			{
-				ShowMessage(string.Format("The file \"{0}\" does not exist.", path), MessageBoxIcon.Exclamation);
-				return false;
-			}
 			if (!IsVendorFile(path))
 			{
 				ShowMessage("This file format cannot be imported here.", MessageBoxIcon.Exclamation);
@@ -328,7 +308,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				foreach (string pattern in parts[index].Split(';'))
 				{
 					string p = pattern.Trim();
-					if (p.StartsWith("*.") && p != "*.*" && string.Equals(p.Substring(1), ext, StringComparison.OrdinalIgnoreCase))
+					if (p.StartsWith("*.") && string.Equals(p.Substring(1), ext, StringComparison.OrdinalIgnoreCase))
 					{
 						return false;
 					}

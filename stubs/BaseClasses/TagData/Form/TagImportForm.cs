@@ -1,6 +1,5 @@
 // Stand-in for the host editor's SDK (plain replacement, written from the driver's calls only).
 using System;
-using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver.TagData.Control;
@@ -8,8 +7,7 @@ using BradeVel.BaseClasses.EditDriver.TagData.Control;
 namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 {
 	/// <summary>
-	/// Import dialog hosting a TagImportControl. OK imports; afterwards DataTypeList and TagList
-	/// hold the imported items for the caller to add to its tag file.
+	/// Import dialog hosting a TagImportControl. OK imports the analysed items into the tag file.
 	/// </summary>
 	public class TagImportForm : System.Windows.Forms.Form
 	{

@@ -9,11 +9,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 {
 	/// <summary>
 	/// Editor for structure types. The member grid and its handlers are the driver's; this base
-	/// only offers the hooks it overrides and builds the StructureInfo from MemberList.
+	/// only offers the hooks it overrides.
 	/// </summary>
 	public class StructureDataTypeControl : BaseDataTypeControl
 	{
-		private bool _enableSort = true;
 		// Text typed while a member row is being made from the new row; null when none is.
 		private string _newRowText;
 
@@ -151,15 +150,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 		{
 		}
 
-		/// <summary>Makes a combo column's drop-down as wide as its longest entry.</summary>
 		protected virtual void ExpandWidthList(DataGridViewComboBoxColumn ctrl)
 		{
-			int width = ctrl.Width;
-			foreach (object item in ctrl.Items)
-			{
-				width = Math.Max(width, TextRenderer.MeasureText(Convert.ToString(item), Font).Width);
-			}
-			ctrl.DropDownWidth = width;
 		}
 
 		protected virtual void InitializeGridSortMode()
@@ -202,24 +194,14 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 		{
 		}
 
-		/// <summary>The selected rows in ascending row order.</summary>
 		protected virtual List<DataGridViewRow> GetSortedRows(DataGridViewSelectedRowCollection rows)
 		{
-			List<DataGridViewRow> list = new List<DataGridViewRow>();
-			foreach (DataGridViewRow r in rows)
-			{
-				list.Add(r);
-			}
-			list.Sort((a, b) => a.Index.CompareTo(b.Index));
-			return list;
+			return null;
 		}
 
-		/// <summary>The selected rows in descending row order.</summary>
 		protected virtual List<DataGridViewRow> GetReverseSortedRows(DataGridViewSelectedRowCollection rows)
 		{
-			List<DataGridViewRow> list = GetSortedRows(rows);
-			list.Reverse();
-			return list;
+			return null;
 		}
 
 		protected virtual void SwapdataGridViewRow(int source, int destination)
@@ -228,18 +210,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.DataTypes
 
 		public virtual bool EnableSort
 		{
-			get { return _enableSort; }
-			set { _enableSort = value; }
+			get { return false; }
+			set { }
 		}
 
 		protected override void GetTagDataTypeAdditionalInfo(ref TagDataType datatype)
 		{
-			StructureInfo info = datatype.CreateSubInfo(TagDataType.TypeID.Structure) as StructureInfo;
-			if (info != null)
-			{
-				info.MemberList = MemberList;
-				datatype.SubInfo = info;
-			}
 		}
 	}
 }
