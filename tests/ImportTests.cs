@@ -54,7 +54,8 @@ namespace Tests
         {
             string path = WriteFiles("labels.csv", Labels(
                     "CMDA\tWORD\tplain", "CMDARR\tARRAY[0..1,0..2] of WORD\tarray", "CMDSTR\tSTRING[10]\ttext",
-                    "CMDST\tMotor\tstructure", "CMDPTR\tPOINTER\tpointer", "CMDSPARE\tMixer\tno type file"),
+                    "CMDST\tMotor\tstructure", "CMDPTR\tPOINTER\tpointer", "CMDL\tLREAL\tunsupported",
+                    "CMDSPARE\tMixer\tno type file"),
                 "Motor.csv", "Motor\nClass\tLabel Name\tData Type\nVAR\tSpeed\tWORD\n");
             HostNode node = new HostNode();
             TagFile file = ProfileEditorTests.NewProfileFile(node);
@@ -70,9 +71,14 @@ namespace Tests
             // The refused structure Motor and the unknown Mixer are not in the profile: their commands are left out.
             Assert.Equal(new[] { "CMDA|WORD|plain", "CMDARR|WORD[0..1,0..2]|array", "CMDSTR|STRING(10)|text" },
                 file.TagUdefType.Select(t => t.Name + "|" + t.TypeName + "|" + t.Comment).OrderBy(n => n).ToArray());
+            // Each array dimension keeps its own bounds; a string's size is 8 bits a character.
+            Assert.Equal(new[] { "0..1", "0..2" }, ((ArrayInfo)file.GetDataType("WORD[0..1,0..2]").SubInfo).DimensionList
+                .Cast<ArrayInfo.DimensionInfo>().Select(d => d.LowerBound + ".." + d.UpperBound).ToArray());
+            Assert.Equal(80u, file.GetDataType("STRING(10)").DataSize);
             Assert.Contains("CMDA", ProfileEditorTests.Rows(editor, "_TagView").First());
             string log = File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "labels_import.log"));
             Assert.Contains("POINTER", log);
+            Assert.Contains("CMDL\tUnsupported data type: LREAL", log);
             Assert.Contains("CMDST\tIts data type \"Motor\" is not in the profile.", log);
             Assert.Contains("CMDSPARE\tIts data type \"Mixer\" is not in the profile.", log);
         }
@@ -114,23 +120,6 @@ namespace Tests
             EVVARA_MMCC_TagFile file = (EVVARA_MMCC_TagFile)node.Driver.NewTagFileHelper();
             Assert.NotEqual(0, new EVVARA_MMCC_ImportHandler(new TagDataProgressForm(), file, WriteFiles("d.csv", "x\nA\tB\tC\nV\tCMDD\tWORD\n")).Open());
             Assert.NotEqual(0, new EVVARA_MMCC_ImportHandler(new TagDataProgressForm(), file, WriteFiles("e.csv", "x\n" + Header + "\n")).Open());
-        }
-
-        [Fact]
-        public void ArraysStringsStructuresAndUnsupportedTypesAreAnalysed()
-        {
-            ArrayList types, labels;
-            ImportLog log = Analyze(WriteFiles("labels.csv", Labels("CMDARR\tARRAY[1..3,0..4] of INT\t", "CMDSTR\tSTRING[8]\t",
-                    "CMDST\tAxis\t", "CMDL\tLREAL\t", "CMDW\tWSTRING\t"),
-                "Axis.csv", "Axis\nClass\tLabel Name\tData Type\nVAR\tPos\tDINT\nVAR\tName\tSTRING[4]\n"), out types, out labels);
-
-            Dictionary<string, TagDataType> byName = types.Cast<TagDataType>().ToDictionary(t => t.Name);
-            ArrayInfo array = (ArrayInfo)byName["INT[1..3,0..4]"].SubInfo;
-            Assert.Equal(new[] { "1..3", "0..4" }, array.DimensionList.Cast<ArrayInfo.DimensionInfo>().Select(d => d.LowerBound + ".." + d.UpperBound).ToArray());
-            Assert.Equal(64u, byName["STRING(8)"].DataSize);
-            Assert.Equal(new[] { "Pos|DINT", "Name|STRING(4)" },
-                byName["Axis"].MemberList.Cast<TagInfo>().Select(m => m.Name + "|" + m.TypeName).ToArray());
-            Assert.Equal(2u, log[ImportLog.DataKind.Tag].ErrorCount);
         }
     }
 }

@@ -298,26 +298,14 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
             return false;
         }
 
-        /// <summary>Follows pointer types to the type they point at; false = unknown type.</summary>
+        /// <summary>
+        /// The type a pointer type points at; false = no type. The stand-in makes no pointer
+        /// types, so a type is its own.
+        /// </summary>
         protected bool GetBaseTypeForPointerAlias(uint baseType, ref uint realType)
         {
-            uint type = baseType;
-            while (true)
-            {
-                if (_TagFile == null || !_TagFile.IsUserDefinedDataType(type))
-                {
-                    realType = type;
-                    return type != 0;
-                }
-                TagDataType dt = UserType(type);
-                if (dt.Type == 31 && dt.SubInfo != null && dt.SubInfo.BaseType != 0)
-                {
-                    type = dt.SubInfo.BaseType;
-                    continue;
-                }
-                realType = type;
-                return true;
-            }
+            realType = baseType;
+            return baseType != 0;
         }
 
         /// <summary>Element offset: top + the element's position (in elements, last index fastest).</summary>
