@@ -114,8 +114,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                 try
                 {
                     // The extra-tag manager is reached through this object's own IDriverProperty.
-                    // A failed read is swallowed, and bList then stays empty, so reading bList[5]
-                    // throws.
+                    // A failed read is swallowed, and bList then stays empty.
                     _DrvProp = this;
                     _DrvProp.ExtraTagManager.GetDriverExtraTagData(plccode, out ArrByte_Info);
                     bList.AddRange(ArrByte_Info);
@@ -134,8 +133,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
             // in byte 5. From byte 6 on, each row has a 16-bit little-endian length, and the row
             // blocks start at offset 70.
             ushort i = 0;
+            // Without a stored block (no header, or a header alone) there is nothing to remove.
+            if (bList.Count <= 70)
+                return;
             // Byte 5 holds the row count of the extra-tag table, and at most 255 rows can be
-            // counted; with no rows the loop is skipped and the block at offset 70 is removed.
+            // counted.
             byte its_row = bList[5];
             int startIndex_Extra = 70;
             ignite_ExtraPattern_Extra info_Extra;
@@ -144,8 +146,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC
             info_Extra.dev_iteams_bytes = 0;
             byte rowCnt = 0;
 
-            // Walks the blocks in order. If no block matches File.Model, the loop ends with
-            // startIndex_Extra past the last block and rowCnt equal to the row count.
+            // Walks the blocks in order. If no block matches File.Model, the loop ends with i
+            // equal to the row count and nothing is removed.
             for (i = 0; i < its_row; i++)
             {
                 ++rowCnt;
@@ -161,9 +163,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                     // offset plus the current block's length. Two blocks of 20 and 30 bytes give
                     // model offsets 70, 90 and 120.
                     startIndex_Extra += info_Extra.dev_iteams_bytes;
-                    info_Extra.dev_model = Swap16BitLowHigh(bList.ToArray(), startIndex_Extra);
+                    // Past the last block there is no next model to read.
+                    if (startIndex_Extra + 1 < bList.Count)
+                        info_Extra.dev_model = Swap16BitLowHigh(bList.ToArray(), startIndex_Extra);
                 }
             }
+            if (i == its_row)
+                return;
 
             // Removes the matched block, then rewrites bytes 0-3 with the new total length. A
             // 200-byte buffer that loses a 20-byte block stores 180 as B4 00 00 00.

@@ -118,9 +118,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                     {
                         return;
                     }
-                    // Keep this after SetTagFile. The new-file save picks its size slot from
-                    // File.Parent.TagFiles.Count - 1, so that count must already include this
-                    // profile.
                     this.SaveExtraRowMemberToExtraFileforNewFile(tagFile);
                     this._SelectedTagDataList.Items.Add(tagFile.Name);
                     this._SelectedTagDataList.Enabled = true;
@@ -258,8 +255,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
        UInt16 i = 0;
        UInt16 k = 0;
-       // The header must already exist. With fewer than 6 bytes this index throws outside any
-       // catch.
+       // Without a stored block (no header, or a header alone) there is nothing to rewrite.
+       if( extOriginalbuf.Count <= EVVARA_MMCC_FIRST_TAGFILE_OFFSET )
+       {
+           return false;
+       }
        byte ucNumOfTagFile = extOriginalbuf[EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET];
        int iTagFileDataOffset = EVVARA_MMCC_FIRST_TAGFILE_OFFSET;
        UInt16 ushCheckID = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset);
@@ -283,8 +283,17 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            {
                ushThisTagFileSize = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ( i * 2 ) ) );
                iTagFileDataOffset += ushThisTagFileSize;
-               ushCheckID = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset);
+               // Past the last block there is no next Model to read.
+               if( iTagFileDataOffset + 1 < extOriginalbuf.Count )
+               {
+                   ushCheckID = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset);
+               }
            }
+       }
+       // No stored block has this profile's Model: nothing is rewritten.
+       if( i == ucNumOfTagFile )
+       {
+           return false;
        }
        //適当なタグ番号の場合範囲外を参照してしまうためはじく
        if( ( ushCheckID & EVVARA_MMCC_TAG_NUMBER_MASK ) > 1 )
@@ -748,9 +757,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
            memStream_extrainfo.GetBuffer()[EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET]++;
            // GetBuffer works on this expandable MemoryStream and raised the count byte in place
-           // above. The slot index assumes File.Parent.TagFiles already counts this profile, and
-           // only 32 slots exist.
-           memStream_extrainfo.Position = EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ( byte )( ( File.Parent.TagFiles.Count - 1 ) * 2 );
+           // above. The appended block is the last one counted there, so its size goes into that
+           // block's slot; only 32 slots exist.
+           memStream_extrainfo.Position = EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ( byte )( ( memStream_extrainfo.GetBuffer()[EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET] - 1 ) * 2 );
            // ushSubTotal is the block size the other paths use to step from block to block.
            writer.Write((ushSubTotal));//Buf[6] offset
 

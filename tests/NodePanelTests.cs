@@ -221,6 +221,27 @@ namespace Tests
         }
 
         [Fact]
+        public void AStoredProfileWithoutAnExtraBlockIsEditedAndRemovedAndNewBlocksTakeTheirOwnSlots()
+        {
+            HostNode node = new HostNode();
+            DriverTagData data = node.Driver.NewDriverTagDataHelper();
+            TagFile old = data.NewTagFileHelper();
+            old.Model = 128;
+            old.Name = "Old";
+            data.SetTagFile(old);
+            node.Driver.TagManager.ReplaceDriverTagData(data);
+
+            MachineLANControl panel = OpenNodePanel(node);
+            ProfileList(panel).SelectedItem = "Old";
+            Ui.Run(() => Ui.Click(Ui.Find<Button>(panel, "_EditButton")), Ui.Ok(null));
+            NewProfile(panel, null);
+            Ui.Run(() => Assert.Equal(0u, panel.DoDataExchange(true)), Ui.Press(DialogResult.Yes));
+            Assert.Equal(new[] { "CommunicationProfile01" }, StoredTagData(node).TagFiles.Values.Cast<TagFile>().Select(f => f.Name).ToArray());
+            AssertExtraHeader(StoredExtraData(node), 1);
+            Assert.Equal(0x180, System.BitConverter.ToUInt16(StoredExtraData(node), 70));
+        }
+
+        [Fact]
         public void DeletingTheLastNodeOfAProfileRemovesItWhenTheUserAgrees()
         {
             HostNode node = new HostNode();
