@@ -182,13 +182,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                 tagInfoForm.ViewMode = this.ViewMode;
                 if (tagInfoForm.ShowDialog(this.FindForm()) == System.Windows.Forms.DialogResult.OK)
                 {
-                    // The old name leaves the list here, and the possibly renamed one is added
-                    // back below.
-                    _SelectedTagDataList.Items.Remove(targetTagFile.Name);
                     if (_DrvTagData.SetTagFile(tagFile) == false)
                     {
                         return;
                     }
+                    // The old name leaves the list once the copy is stored, and the possibly
+                    // renamed one is added back below.
+                    _SelectedTagDataList.Items.Remove(targetTagFile.Name);
                     if (tagInfoForm.UsingTagInfomation != null
                         && this._UsingTagInfo != null)
                     {

@@ -200,6 +200,22 @@ namespace Tests
             Ui.Run(() => Ui.Click(add), FillStructure("BAD5", new object[] { "D7", Def.TypeID.WORD, 1m, 2m }),
                 Ui.Message(texts, DialogResult.OK), Ui.Press(DialogResult.Cancel));
             Assert.Contains("device address", texts[4]);
+            // A typed length that the member's type does not allow is warned about and not taken.
+            object length = null;
+            Ui.Run(() => Ui.Click(add), f =>
+            {
+                Ui.Find<ComboBox>(f, "_DataTypeSelectList").SelectedItem = "STRUCTURE";
+                DataGridView grid = Ui.Find<DataGridView>(f, "dataGridView_memberList");
+                grid.Rows.Add("Flag", Def.TypeID.BOOL1, 1m, 1m);
+                grid.CurrentCell = grid[3, 0];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "3";
+                grid.EndEdit();
+                length = grid[3, 0].Value;
+                f.DialogResult = DialogResult.Cancel;
+            }, Ui.Message(texts, DialogResult.OK));
+            Assert.Contains("Allowed length for this data type: 1", texts[5]);
+            Assert.Equal(1m, length);
             Assert.Equal(new[] { "SYSTEM_STANDARD" }, file.DataTypes.Cast<TagDataType>().Select(t => t.Name).ToArray());
         }
             [Fact]

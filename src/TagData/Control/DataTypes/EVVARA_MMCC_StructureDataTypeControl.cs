@@ -785,6 +785,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 
                 }
                 bValidateReturn = ValidateStRow(ucDataTypeID, usLenght);
+                // A typed length that the type does not allow keeps the cell in edit until it is
+                // mended or the edit is cancelled.
+                e.Cancel = !bValidateReturn && grid.IsCurrentCellInEditMode;
             }
         }
 
