@@ -119,6 +119,7 @@ namespace Tests
             Assert.True(EVVARA_MMCC_TAG_Def.IsValidIECNames("STRING(10)", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_DATATYPE, false));
             Assert.False(EVVARA_MMCC_TAG_Def.IsValidIECNames("LREAL", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_DATATYPE, false));
             Assert.False(EVVARA_MMCC_TAG_Def.IsValidIECNames("A;B", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_DATATYPE, false));
+            Assert.False(EVVARA_MMCC_TAG_Def.IsValidIECNames("A\u30e2", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_DATATYPE, false));
             Assert.True(EVVARA_MMCC_TAG_Def.IsValidIECNames("", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_SCOPE, false));
             Assert.False(EVVARA_MMCC_TAG_Def.IsValidIECNames("", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_TAG, false));
             Assert.False(EVVARA_MMCC_TAG_Def.IsValidIECNames("\u00e9A", 255, EVVARA_MMCC_TAG_Def.TagNameTypes.NAME_TAG, false));

@@ -78,9 +78,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
             // UNICODE文字のチェック
             if (!IsUseUnicodeString)
             {
-                // When Unicode is not allowed, the name is rejected if any character falls in the
-                // range 0x80 to 0xFF.
-                regex = new System.Text.RegularExpressions.Regex("[\\x80-\\xFF]");
+                // When Unicode is not allowed, the name is rejected if any character lies above
+                // 0x7F.
+                regex = new System.Text.RegularExpressions.Regex("[^\\x00-\\x7F]");
                 match = regex.Match(strName);
                 if (match.Success)
                     return false;
@@ -89,6 +89,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
             switch (Type)
             {
                 case TagNameTypes.NAME_DATATYPE:
+                    if (strName.Length > MaxNameLength)
+                        return false;
+
                     // 予約語のチェックを行う			
                     if (EVVARA_MMCC_TagFile.IsNonSupportedDataType(strName))
                         return false;

@@ -121,6 +121,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
                         // as 0.
                         lines += (int)System.Math.Ceiling(sizeDesc.Width / label_infomation.Width);
                     }
+                    gh.Dispose();
                     label_infomation.Height = label_infomation.Font.Height * lines;
                     // Grows the panel by the label height plus an 8 px margin, added to whatever
                     // height it has now.

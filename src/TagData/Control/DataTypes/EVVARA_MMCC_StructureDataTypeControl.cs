@@ -306,7 +306,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 		{
 			int w = ctrl.Width;
 			Graphics g = this.CreateGraphics();
-			foreach (object o in ctrl.Items)
+			// With a DataSource the list's entries are there, and Items stays empty.
+			foreach (object o in (ctrl.DataSource as IList) ?? ctrl.Items)
 			{
 				SizeF dsize = new SizeF();
 				string typeString = string.Empty;
@@ -322,6 +323,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 				dsize = g.MeasureString(typeString, ctrl.DataGridView.Font);
 				w = w < dsize.Width ? (int)dsize.Width : w;
 			}
+			g.Dispose();
 			ctrl.DropDownWidth = w;
 		}
 
