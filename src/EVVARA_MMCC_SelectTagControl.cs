@@ -648,6 +648,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
                memStream_extrainfo.Position = previousFileoffset;
            }
+           long blockStart = memStream_extrainfo.Position;
            #region ヘッダ情報　4byte
            //2byteヘッダ
            ushTemp = File.Model;
@@ -664,8 +665,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                writer.Write((UInt16)File.TagUdefType[(int)i].Type);
                try
                {
-                   // Must equal the bytes written, because ushSubTotal becomes the size slot. This
-                   // holds for single-byte names under 128 bytes.
+                   // Counts single-byte names under 128 bytes; the size slot takes the bytes
+                   // actually written.
                    ushSubTotal += (byte)(1 + File.TagUdefType[(int)i].FullName.Length + 3);
                }
                catch
@@ -749,6 +750,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            catch
            { }
            #endregion ユーザ定義型タグデータ
+           // The block's size is the bytes written, whatever the names' encoded lengths.
+           ushSubTotal = (UInt16)(memStream_extrainfo.Position - blockStart);
 
            memStream_extrainfo.Position = top;
            // Writes the total length, now including the new block, into bytes 0–3 from Position 0.

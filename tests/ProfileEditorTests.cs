@@ -152,14 +152,16 @@ namespace Tests
                 Select(f, "_DataTypePage", null);
                 Ui.Click(Ui.Find<Button>(f, "_AddButton"));
                 Ui.Click((Control)f.AcceptButton);
-            }, FillStructure("ST1", new object[] { "Speed", Def.TypeID.WORD, 1m, 2m }, new object[] { "Mode", Def.TypeID.INT, 3m, 4m }));
+            }, FillStructure("ST1\u00fc", new object[] { "Speed", Def.TypeID.WORD, 1m, 2m }, new object[] { "Mode", Def.TypeID.INT, 3m, 4m }));
             Assert.Equal(0u, panel.DoDataExchange(true));
+            // A name of more bytes than characters is counted in its block's size.
+            NodePanelTests.AssertExtraHeader(NodePanelTests.StoredExtraData(node), 1);
 
             string[] rows = null;
             panel = NodePanelTests.OpenNodePanel(node);
             Ui.Run(() => Ui.Click(Ui.Find<Button>(panel, "_EditButton")), f =>
             {
-                Select(f, "_DataTypePage", "ST1");
+                Select(f, "_DataTypePage", "ST1\u00fc");
                 Ui.Click(Ui.Find<Button>(f, "_EditButton"));
                 f.DialogResult = DialogResult.Cancel;
             }, f =>
