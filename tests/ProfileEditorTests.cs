@@ -220,6 +220,26 @@ namespace Tests
             Assert.Contains("Allowed length for this data type: 1", texts[5]);
             Assert.Equal(1m, length);
             Assert.Equal(new[] { "SYSTEM_STANDARD" }, file.DataTypes.Cast<TagDataType>().Select(t => t.Name).ToArray());
+
+            // A member stored without ",start,length" opens with its whole name.
+            TagDataType plain = file.NewTagDataTypeHelper();
+            plain.Name = "PLAIN";
+            plain.Type = (uint)TagDataType.TypeID.Structure;
+            plain.SubInfo = plain.CreateSubInfo(TagDataType.TypeID.Structure);
+            TagInfo member = file.NewTagInfoHelper();
+            member.Name = "Speed";
+            member.Type = (uint)TagDataType.TypeID.WORD;
+            plain.MemberList.Add(member);
+            file.DataTypes.Add(plain);
+            editor = OpenEditor(node, file);
+            string[] rows = null;
+            Select(editor, "_DataTypePage", "PLAIN");
+            Ui.Run(() => Ui.Click(Ui.Find<Button>(editor, "_EditButton")), f =>
+            {
+                rows = GridRows(f);
+                f.DialogResult = DialogResult.Cancel;
+            });
+            Assert.StartsWith("Speed|WORD|", rows[0]);
         }
             [Fact]
         public void AStringTypeInUseIsNeitherChangedNorDeletedAndPredefinedTypesAreLocked()
