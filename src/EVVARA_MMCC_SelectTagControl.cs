@@ -465,7 +465,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
    {
        UInt16 i = 0;
        UInt16 k = 0;
-       UInt16 ushOuterloop = 0;
+       UInt16 ushMember = 0;
        List<byte> extOriginalbuf = new List<byte>();
        //Keepデータをとっておく
        try
@@ -560,11 +560,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
                                    // Each entry is 8 bytes: running offset at +0, ulOffset at +2
                                    // (4 bytes), usLength at +6.
-                                   for( ushOuterloop = 0; ushOuterloop < structInfo.MemberList.Count; ushOuterloop++ )
+                                   for( ushMember = 0; ushMember < structInfo.MemberList.Count; ushMember++ )
                                    {
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushOuterloop]).SetInfo2(EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset_abs + intOffset));
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushOuterloop])._DGVExtrainfo.ulOffset = EVVARA_MMCC_dp.Swap32BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2));
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushOuterloop])._DGVExtrainfo.usLength = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2+4));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember]).SetInfo2(EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset_abs + intOffset));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.ulOffset = EVVARA_MMCC_dp.Swap32BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.usLength = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2+4));
                                        
                                        intOffset += 8;
                                    }
@@ -838,10 +838,10 @@ namespace BradeVel.Drivers.EVVARA_MMCC
             // Returns the first free name from CommunicationProfile01 up to _MaxTagCount, compared
             // case-insensitively. For example, with 01 and 03 taken it gives 02. It returns an
             // empty string when all names are in use.
-            for(int ctrl = 1 ; ctrl  <= this._MaxTagCount ; ++ctrl)
+            for(int number = 1 ; number  <= this._MaxTagCount ; ++number)
             {
                 // {0:00} pads to two digits; 100 and above print in full.
-                string tagDataName = string.Format("CommunicationProfile{0:00}",ctrl);
+                string tagDataName = string.Format("CommunicationProfile{0:00}",number);
 
                 IDictionaryEnumerator iEnum = _DrvTagData.TagFiles.GetEnumerator();
                 bool existFlag = false;

@@ -131,23 +131,23 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                         return ((uint)StatusCodes.STATUS_CODE_NAME_IS_PLC_ADDR);
                     }
                 }
-                int MemberOption = 0;
-                int DBOption = 0;
+                int DataTypeIndex = 0;
+                int MemberIndex = 0;
                 // Each member's length must equal the LeafCount of the data type named by its
                 // TypeName; members whose type name matches no entry are not checked here.
-                for (DBOption = 0; DBOption < DataType.MemberList.Count; DBOption++)
+                for (MemberIndex = 0; MemberIndex < DataType.MemberList.Count; MemberIndex++)
                 {
-                    string strDataType = ((EVVARA_MMCC_TagInfo)DataType.MemberList[DBOption]).TypeName;
-                    for (MemberOption = 0; MemberOption < DataTypes.Count; MemberOption++)
+                    string strDataType = ((EVVARA_MMCC_TagInfo)DataType.MemberList[MemberIndex]).TypeName;
+                    for (DataTypeIndex = 0; DataTypeIndex < DataTypes.Count; DataTypeIndex++)
                     {
-                        if (strDataType.CompareTo(((EVVARA_MMCC_TagDataType)DataTypes[MemberOption]).Name) == 0)
+                        if (strDataType.CompareTo(((EVVARA_MMCC_TagDataType)DataTypes[DataTypeIndex]).Name) == 0)
                         {
-                            UInt32 DataTypeLength = ((EVVARA_MMCC_TagDataType)DataTypes[MemberOption]).LeafCount;
-                            UInt32 MemberLength = ((EVVARA_MMCC_TagInfo)DataType.MemberList[DBOption])._DGVExtrainfo.usLength;
+                            UInt32 DataTypeLength = ((EVVARA_MMCC_TagDataType)DataTypes[DataTypeIndex]).LeafCount;
+                            UInt32 MemberLength = ((EVVARA_MMCC_TagInfo)DataType.MemberList[MemberIndex])._DGVExtrainfo.usLength;
                             if (DataTypeLength != MemberLength)
                             {
                                 string LengthMessageText = EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_STRING_LENGTH") + "\n" +
-                                                           string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_SETTING_LINE_NUMBER"), DBOption + 1);
+                                                           string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_SETTING_LINE_NUMBER"), MemberIndex + 1);
                                 System.Windows.Forms.MessageBox.Show(LengthMessageText, EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_TITLE_SCHEMA_ERROR"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                 // Every structure error returns this single code; the message box
                                 // is the only place that tells the cases apart.

@@ -58,10 +58,10 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
             {
                 // Children are searched before the control's own name is checked, so a nested
                 // control with the same name is returned ahead of its parent.
-                System.Windows.Forms.Control ctlSPLIT = ControlGetHelper(ctls[i].Controls, strName);
-                if (ctlSPLIT != null)
+                System.Windows.Forms.Control ctl = ControlGetHelper(ctls[i].Controls, strName);
+                if (ctl != null)
                 {
-                    return ctlSPLIT;
+                    return ctl;
                 }
                 if (ctls[i].Name == strName)
                 {

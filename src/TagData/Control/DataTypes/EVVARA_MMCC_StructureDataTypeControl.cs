@@ -32,7 +32,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 		protected const byte EVVARA_MMCC_EXTRA_FILE_VER					= 0x01;
 
 		private const uint STRUCTURE_TYPE_ID						= 38;
-		private const uint USER_STRUCTURE_TYPE_ID					= 27;
+		private const uint STRING_TYPE_ID						= 27;
 		private const uint ERR_ST_INVALID_DATA0						= 28;
 		private const uint ERR_ST_INVALID_DATA1						= 29;
 
@@ -273,7 +273,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 			List<DataTypeItem> userDefineTypeList = new List<DataTypeItem>();
 			foreach (TagDataType dt in TagFile.DataTypes)
 			{
-				if (dt.Type == USER_STRUCTURE_TYPE_ID)
+				if (dt.Type == STRING_TYPE_ID)
 				{
 					userDefineTypeList.Add(new DataTypeItem((TagDataType.TypeID)(int)TagFile.GetDataTypeNo(dt.Name), dt.Name));
 				}
@@ -734,23 +734,23 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 		protected override void SwapdataGridViewRow(int source, int destination)
 		{
 			int i = 0;
-			DataGridViewRow to = dataGridView_memberList.Rows[source];
-			DataGridViewRow from = dataGridView_memberList.Rows[destination];
+			DataGridViewRow sourceRow = dataGridView_memberList.Rows[source];
+			DataGridViewRow destinationRow = dataGridView_memberList.Rows[destination];
 
 			// No swap involves the new row, so members never move into or out of it.
-			if (to != null && from != null && !to.IsNewRow && !from.IsNewRow)
+			if (sourceRow != null && destinationRow != null && !sourceRow.IsNewRow && !destinationRow.IsNewRow)
 			{
 				object temp;
-				foreach (DataGridViewCell cell in to.Cells)
+				foreach (DataGridViewCell cell in sourceRow.Cells)
 				{
 					temp = cell.Value;
-					cell.Value = from.Cells[i].Value;
-					from.Cells[i].Value = temp;
+					cell.Value = destinationRow.Cells[i].Value;
+					destinationRow.Cells[i].Value = temp;
 					++i;
 				}
-				bool tempSelected = to.Selected;
-				to.Selected = from.Selected;
-				from.Selected = tempSelected;
+				bool tempSelected = sourceRow.Selected;
+				sourceRow.Selected = destinationRow.Selected;
+				destinationRow.Selected = tempSelected;
 			}
 		}
 
