@@ -42,8 +42,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                 // The device model comes from the driver's "dev,model" API value. The tag address
                 // panel is built only for PLC types that the tag manager reports as tag PLCs, so
                 // other groups and models return null.
-                object oLszId = DriverAPIs(DriverID)["dev,model"];
-                short id = System.Convert.ToInt16(oLszId);
+                short id = System.Convert.ToInt16(DriverAPIs(DriverID)["dev,model"]);
                 if (base.TagManager.IsTagPLCType(GetPlcCode(DriverID), (ushort)id))
                     ctrl = new BradeVel.Drivers.EVVARA_MMCC.TagData.Control.VirtualMode.EVVARA_MMCC_TagAddressControl(DriverID);
             }
@@ -95,7 +94,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
         public void DeleteExtraRowMemberFromExtraFile(TagFile File, IDriverProperty dp, uint ID, bool DeleteNode)
         {
-            System.IO.MemoryStream memStream_info = new System.IO.MemoryStream();
             uint plccode = 0;
 
             // When a node is deleted, ID is a driver ID and is turned into a PLC code. Otherwise
@@ -106,7 +104,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                 plccode = ID;
 
             //바이너리 스트림 쓰기
-            BinaryWriter bw_extrainfo = new BinaryWriter(memStream_info);
             List<byte> bList = new List<byte>();
             byte[] ArrByte_Info;
             if (DeleteNode)
@@ -237,7 +234,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
         public UInt32 Swap32BitLowHigh(Byte[] ByteArray, int sIndex)
         {
-            return (UInt32)(ByteArray[sIndex] | (UInt32)ByteArray[sIndex + 1] << 8 | (ByteArray[sIndex + 2] | (UInt32)ByteArray[sIndex + 3] << 8) << 16);
+            return ByteArray[sIndex] | (UInt32)ByteArray[sIndex + 1] << 8 | (ByteArray[sIndex + 2] | (UInt32)ByteArray[sIndex + 3] << 8) << 16;
         }
 
 

@@ -303,14 +303,12 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            return false;
        }
        Int32 intOffset = 0;
-       UInt16 ushTemp = 0;
        byte[] reserve = new byte[64];
    #region ヘッダ情報　4byte
        //2byteヘッダ
-       ushTemp = File.Model;
        // Block layout: Model (2), UDT count (2), then for each UDT a length-prefixed name, a 0
        // byte and its Type (2).
-       writer_temp.Write(ushTemp);
+       writer_temp.Write(File.Model);
        intOffset += 2;
        //2byte構造体の数
        writer_temp.Write((UInt16)File.TagUdefType.Count);
@@ -356,7 +354,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
                {
                    String chk1 = null;
-                   String chk2 = ((BradeVel.BaseClasses.EditDriver.TagData.BaseNameTagData)(BradeVel.BaseClasses.EditDriver.TagData.TagDataType)File.DataTypes[(int)i]).Name;
+                   String chk2 = File.DataTypes[(int)i].Name;
                //構造体定義のどれかをUDTそれ以外を0x0000でパディング
                    for( k = 0; k < File.TagUdefType.Count; k++ )
                    {
@@ -387,7 +385,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                    writer_temp.Write(reserve, 0, 1);	                                            //1byte		名前 null終端
                    intOffset += (byte)(1 + chk2.Length + 1);
                    }
-                   BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)(object)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)i])).SubInfo;
+                   BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)i])).SubInfo;
                    // Member count as one byte, then the per-member entry size, always 8.
                    writer_temp.Write((byte)structInfo.MemberList.Count);                                    //1byte
                    intOffset += 1;
@@ -500,12 +498,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            {
                return false;
            }
-           int iTagFileDataOffset_abs = iTagFileDataOffset;
            int intOffset = 0;
            
            //2byteヘッダ
            intOffset += 2;
-           UInt16 ushUDT = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset_abs + intOffset ) );//ユーザ定義構造体の数
+           UInt16 ushUDT = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset + intOffset ) );//ユーザ定義構造体の数
            intOffset += 2;
 
            //可変長の構造体情報はその数だけ[名前(null終端)]、[Type]
@@ -513,15 +510,15 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            {
                // Skips one UDT entry: prefix value L plus prefix, terminator and Type. Example: a
                // 3-byte name takes 3 + 4 = 7 bytes.
-               intOffset += extOriginalbuf[iTagFileDataOffset_abs + intOffset] + 2 + 2;
+               intOffset += extOriginalbuf[iTagFileDataOffset + intOffset] + 2 + 2;
            }
 
-           UInt16 ushUserTagNum = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset_abs + intOffset ) );	//ユーザ定義型タグ情報数
+           UInt16 ushUserTagNum = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset + intOffset ) );	//ユーザ定義型タグ情報数
            intOffset += 2;
 
            // This is the first record's 2-byte field, holding the UDT Type or zero. It is read
            // only to step over it.
-           UInt16 ushoffset = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset_abs + intOffset ) );
+           UInt16 ushoffset = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset + intOffset ) );
 
            String chk1 = null;
            String chk2 = null;
@@ -529,13 +526,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            int userTagNameOffset = intOffset;
            // Name length comes from the BinaryWriter prefix. Only a one-byte prefix is handled, so
            // names must be under 128 bytes.
-           byte userTagNameSize = extOriginalbuf[iTagFileDataOffset_abs + intOffset];
+           byte userTagNameSize = extOriginalbuf[iTagFileDataOffset + intOffset];
            // Steps over prefix, name and terminator.
            intOffset += userTagNameSize + 2;
 
            // Stored member count. The member loop below advances by MemberList.Count instead, so
            // the two must agree for later records to line up.
-           byte thisExtMemberTotalSize = extOriginalbuf[iTagFileDataOffset_abs + intOffset];
+           byte thisExtMemberTotalSize = extOriginalbuf[iTagFileDataOffset + intOffset];
            // Count byte plus the 2-byte entry size.
            intOffset += 3;
            try
@@ -547,24 +544,24 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                        chk1 = null;
 
                        // Decoded as UTF-8, the encoding BinaryWriter used when writing it.
-                       chk2 = System.Text.Encoding.UTF8.GetString(extOriginalbuf.ToArray(), ( iTagFileDataOffset_abs + userTagNameOffset + 1 ), (int)userTagNameSize);
+                       chk2 = System.Text.Encoding.UTF8.GetString(extOriginalbuf.ToArray(), ( iTagFileDataOffset + userTagNameOffset + 1 ), (int)userTagNameSize);
                        //構造体定義のどれかをUDTそれ以外を0x0000でパディング
                        for( k = 0; k < File.DataTypes.Count; k++ )
                        {
                            if( ( UInt16 )File.DataTypes[(int)k].Type == 0x26 )
                            {
-                               chk1 = ((BradeVel.BaseClasses.EditDriver.TagData.BaseNameTagData)(BradeVel.BaseClasses.EditDriver.TagData.TagDataType)File.DataTypes[(int)k]).Name;
+                               chk1 = File.DataTypes[(int)k].Name;
                                if( chk1.CompareTo(chk2) == 0 )
                                {
-                                   BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)(object)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)k])).SubInfo;
+                                   BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)k])).SubInfo;
 
                                    // Each entry is 8 bytes: running offset at +0, ulOffset at +2
                                    // (4 bytes), usLength at +6.
                                    for( ushMember = 0; ushMember < structInfo.MemberList.Count; ushMember++ )
                                    {
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember]).SetInfo2(EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset_abs + intOffset));
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.ulOffset = EVVARA_MMCC_dp.Swap32BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2));
-                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.usLength = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset_abs + intOffset+2+4));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember]).SetInfo2(EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), iTagFileDataOffset + intOffset));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.ulOffset = EVVARA_MMCC_dp.Swap32BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset + intOffset+2));
+                                       ((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagInfo)structInfo.MemberList[(int)ushMember])._DGVExtrainfo.usLength = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), (UInt16)(iTagFileDataOffset + intOffset+2+4));
                                        
                                        intOffset += 8;
                                    }
@@ -584,13 +581,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                            break;
                        }
                        //次のユーザ定義型タグデータの位置を取得
-                       ushoffset = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset_abs + intOffset ) );
+                       ushoffset = EVVARA_MMCC_dp.Swap16BitLowHigh(extOriginalbuf.ToArray(), ( iTagFileDataOffset + intOffset ) );
                        intOffset += 2;
                        userTagNameOffset = intOffset;
-                       userTagNameSize = extOriginalbuf[iTagFileDataOffset_abs + intOffset];
+                       userTagNameSize = extOriginalbuf[iTagFileDataOffset + intOffset];
                        intOffset += userTagNameSize + 2;
 
-                       thisExtMemberTotalSize = extOriginalbuf[iTagFileDataOffset_abs + intOffset];
+                       thisExtMemberTotalSize = extOriginalbuf[iTagFileDataOffset + intOffset];
                        intOffset += 3;
                    }
                }
@@ -614,7 +611,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC
    {
        UInt16 i = 0;
        UInt16 k = 0;
-       UInt16 ushTemp = 0;
        byte[] reserve = new byte[64];
 
        UInt16 ushSubTotal = 0;
@@ -651,8 +647,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            long blockStart = memStream_extrainfo.Position;
            #region ヘッダ情報　4byte
            //2byteヘッダ
-           ushTemp = File.Model;
-           writer.Write(ushTemp);
+           writer.Write(File.Model);
            ushSubTotal += 2;
            //2byte構造体の数
            writer.Write((UInt16)File.TagUdefType.Count);
@@ -696,7 +691,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                    if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
                    {
                        String chk1 = null;
-                       String chk2 = ((BradeVel.BaseClasses.EditDriver.TagData.BaseNameTagData)(BradeVel.BaseClasses.EditDriver.TagData.TagDataType)File.DataTypes[(int)i]).Name;
+                       String chk2 = File.DataTypes[(int)i].Name;
                        //構造体定義のどれかをUDTそれ以外を0x0000でパディング
                        for( k = 0; k < File.TagUdefType.Count; k++ )
                        {
@@ -723,7 +718,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                            writer.Write(reserve, 0, 1);	                                            //1byte		名前 null終端
                            ushSubTotal += (byte)(1 + chk2.Length + 1);
                        }
-                       BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)(object)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)i])).SubInfo;
+                       BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo structInfo = (BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_StructureInfo)((BradeVel.Drivers.EVVARA_MMCC.TagData.EVVARA_MMCC_TagDataType)(File.DataTypes[(int)i])).SubInfo;
                        writer.Write((byte)structInfo.MemberList.Count);                                        //1byte
                        ushSubTotal += 1;
                        writer.Write((UInt16)8);                                                           //2byte

@@ -216,7 +216,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                     }
 
                     // 文字列の括弧を書き換えて変更
-                    if (LabelInfo.Type == (int)EVVARA_MMCC_DATATYPE_STRING)
+                    if (LabelInfo.Type == EVVARA_MMCC_DATATYPE_STRING)
                     {
                         // Labels use the same "STRING(n)" spelling that GetDataTypeString
                         // registers, so the name matches the data type entry.
@@ -420,8 +420,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
 
             string[] TypeInfo = new string[3];
 
-            TypeInfo[+2] = ArrayString.Substring(OpenBracket, CloseBracket + 1 - OpenBracket);
-            TypeInfo[+1] = ArrayString.Substring(CloseBracket + 5);
+            TypeInfo[2] = ArrayString.Substring(OpenBracket, CloseBracket + 1 - OpenBracket);
+            TypeInfo[1] = ArrayString.Substring(CloseBracket + 5);
 
             // Type1 of stringの時の対処
             if (TypeInfo[1].Length >= 7 && TypeInfo[1].Substring(0, 7) == "STRING[")
@@ -642,7 +642,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
             }
             Struct.MemberList = MemberList;
 
-            StructInfo.SubInfo = (BaseSubDataType)Struct;
+            StructInfo.SubInfo = Struct;
 
             // The type is registered only after every member has been read; the member types
             // themselves were registered earlier by the recursive calls.

@@ -32,8 +32,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
         /// <returns>TagDataStringの値</returns>        
         public static string GetString(string name)
         {
-            ResourceManager resource = GetResourceMgr();
-            return resource.GetString(name);
+            return GetResourceMgr().GetString(name);
         }
 
         /// <summary>タグ名称を表す列挙体です。
@@ -116,8 +115,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
 
                     // 構造体部分がちゃんとあるときだけ
                     int count = 0;
-                    string strChk = null;
-                    strChk = strName;
 
                     // The number of commas is the member depth: "a,b,c" has 2, which is allowed,
                     // and a third comma is refused.
@@ -126,8 +123,6 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                         return false;
 
 
-                    strChk = null;
-
                     // 構造体の要素チェック ",member"
                     int member = strName.IndexOf(',');
 
@@ -135,7 +130,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                     // characters; without one, the whole name is limited to 255 characters.
                     if (member > 0)
                     {
-                        strChk = strName.Substring(0, member);
+                        string strChk = strName.Substring(0, member);
                         if (strChk.Length > MAX_STRUCT_MEMBER_NAME_LENGTH)
                             return false;
                     }

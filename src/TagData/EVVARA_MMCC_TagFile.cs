@@ -113,9 +113,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
             {
                 // Built-in structures skip every member check and are accepted as soon as the base
                 // validation passes.
-                for (int nCnt = 0; nCnt < (int)PreDefinedStuctureNames.Length; nCnt++)
+                for (int nCnt = 0; nCnt < PreDefinedStuctureNames.Length; nCnt++)
                 {
-                    if (PreDefinedStuctureNames[nCnt] == ((BaseNameTagData)DataType).Name)
+                    if (PreDefinedStuctureNames[nCnt] == DataType.Name)
                     {
 
                         return ((uint)StatusCodes.STATUS_CODE_NO_ERROR); //the PreDefinedStuctureNames structure need not be validated
@@ -151,7 +151,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                                 System.Windows.Forms.MessageBox.Show(LengthMessageText, EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_TITLE_SCHEMA_ERROR"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                 // Every structure error returns this single code; the message box
                                 // is the only place that tells the cases apart.
-                                return (uint)EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE;
+                                return EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE;
                             }
                         }
                     }
@@ -169,13 +169,12 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                     // The base type ID decides which lengths are allowed; see
                     // ValidateStructMembers.
                     byte ucDataTypeID = (byte)TagDataType.GetBaseDataTypeID(TypeName, true);
-                    bool Result2 = ValidateStructMembers(ucDataTypeID, usLength);
-                    if (true == !Result2)
+                    if (!ValidateStructMembers(ucDataTypeID, usLength))
                     {
                         string ErrorMessageText = EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_SETTING_VALUE_VALIDATE") + "\n" +
                                                   string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_SETTING_LINE_NUMBER"), h);
                         System.Windows.Forms.MessageBox.Show(ErrorMessageText, EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_TITLE_SCHEMA_ERROR"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);//err msg
-                        return (uint)EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE;
+                        return EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE;
                     }
                 }
 
@@ -187,13 +186,13 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
                     Buffer[h, 1] = MemberTag._DGVExtrainfo.usLength;
                     // Keeps the one-based row number so the message can still name the original
                     // rows after sorting reorders the buffer.
-                    Buffer[h, 2] = (UInt32)(h + 1);
+                    Buffer[h, 2] = h + 1;
                     h++;
                 }
 
                 // The overlap check only compares neighbours, so the rows must be in ascending
                 // offset order first.
-                SortByOffset(Buffer, (UInt16)rMemberCount);
+                SortByOffset(Buffer, rMemberCount);
 
                 h = 0;
                 // rMemberCount is promoted to int before subtracting, so an empty member list
@@ -228,7 +227,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
 
                         System.Windows.Forms.MessageBox.Show(ErrorMessageText, EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_TITLE_SCHEMA_ERROR"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         #endregion
-                        return ((UInt32)EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE);
+                        return EVVARA_MMCC_ERR_CODE_DATA_POINT_CODE;
                     }
                 }
                
@@ -347,7 +346,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData
         /// </summary>
         public void SetDefaultPreDefinedDataTypes()
         {
-            for (int nCnt = 0; nCnt < (int)PreDefinedStuctureNames.Length; nCnt++)
+            for (int nCnt = 0; nCnt < PreDefinedStuctureNames.Length; nCnt++)
             {
                 TagDataType DataTypeInfo = null;
                 DataTypeInfo = NewTagDataTypeHelper();

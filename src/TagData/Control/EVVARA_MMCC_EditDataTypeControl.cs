@@ -111,9 +111,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
         /// <returns></returns>
         protected override StructureDataTypeControl CreateStructureDataTypeControl()
         {
-            EVVARA_MMCC_StructureDataTypeControl structCtrl = new EVVARA_MMCC_StructureDataTypeControl(this);
-
-            return structCtrl;
+            return new EVVARA_MMCC_StructureDataTypeControl(this);
         }
         #endregion
     }

@@ -40,10 +40,9 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
             if (_TagFile.DataTypes != null)
             {
                 // Sort a copy so the order of _TagFile.DataTypes itself stays unchanged.
-                ArrayList sortList = (_TagFile.DataTypes as ArrayList).Clone() as ArrayList;
+                ArrayList sortList = _TagFile.DataTypes.Clone() as ArrayList;
 
-                NameSort sort = new NameSort();
-                sortList.Sort(sort);
+                sortList.Sort(new NameSort());
 
                 // BeginUpdate and EndUpdate must stay paired so the list redraws once, after all
                 // items are added.

@@ -124,8 +124,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 		{
 			// One entry, for the one column this class adds to _TagView (_CommentCHeaderInTag).
 			// Keep the array length matched to the added columns.
-			string[] name = { tagInfo.Comment };
-			return name;
+			return new string[] { tagInfo.Comment };
 		}
 
 		/// <summary>

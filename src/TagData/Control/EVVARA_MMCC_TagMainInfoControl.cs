@@ -158,11 +158,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 		protected override void UpdateUserDataTypeItem()
 		{
 			_UserDataTypelist.Clear();
-			foreach (TagDataType tdt in (ArrayList)_TagFile.DataTypes)
+			foreach (TagDataType tdt in _TagFile.DataTypes)
 			{
-				if (tdt.Type != 27 && _UserDataTypelist.Contains(((BaseNameTagData)tdt).Name) == false)
+				if (tdt.Type != 27 && _UserDataTypelist.Contains(tdt.Name) == false)
 				{
-					_UserDataTypelist.Add(((BaseNameTagData)tdt).Name);
+					_UserDataTypelist.Add(tdt.Name);
 				}
 			}
 		}
@@ -300,12 +300,10 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 			{
 				foreach (TreeListViewItem item in selectedDataInfo)
 				{
-					TreeListViewItem parent = item;
-
 					// Only top-level rows are data types. Child rows are skipped.
-					if (parent.Parent == null)
+					if (item.Parent == null)
 					{
-						TagDataType tdt = _TagFile.GetDataType(parent.SubItems[0]);
+						TagDataType tdt = _TagFile.GetDataType(item.SubItems[0]);
 						uint ret = _TagFile.RemoveDataType(tdt);
 						// RemoveDataType returns 0 on success. Any other value is an error code,
 						// and that type stays in the file.

@@ -89,11 +89,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
             if (this.IsEditMode)
             {
                 // データタイプが使われているタグやデータタイプがあるか
-                uint Index = TagFile.GetDataTypeNo(((BaseNameTagData)OldDataType).Name);
+                uint Index = TagFile.GetDataTypeNo(OldDataType.Name);
                 TagInfo useTag;
                 if (TagFile.IsUsingDataTypeInTag(Index, out useTag))
                 {
-                    label_infomation.Text = string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_ERROR_CANNOT_DELETE_DATATYPE_USED_BY_TAG"), ((BaseNameTagData)useTag).Name);
+                    label_infomation.Text = string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_ERROR_CANNOT_DELETE_DATATYPE_USED_BY_TAG"), useTag.Name);
                     label_infomation.Visible = true;
                 }
                 TagDataType useType;
@@ -104,7 +104,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
                         // Both messages go on separate lines so each is measured on its own below.
                         label_infomation.Text += "\n";
                     }
-                    label_infomation.Text += string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_ERROR_CANNOT_DELETE_DATATYPE_USED_BY_OTHER_DATATYPE"), ((BaseNameTagData)useType).Name);
+                    label_infomation.Text += string.Format(EVVARA_MMCC_TAG_Def.GetString("EVVARA_MMCC_MSG_ERROR_CANNOT_DELETE_DATATYPE_USED_BY_OTHER_DATATYPE"), useType.Name);
                     label_infomation.Visible = true;
                 }
                 if (label_infomation.Text.Length != 0)

@@ -417,7 +417,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 		{
 			StructureInfo subInfo = datatype.CreateSubInfo((TagDataType.TypeID)STRUCTURE_TYPE_ID) as StructureInfo;
 
-			subInfo.AdditionalInfo = (ushort)0;
+			subInfo.AdditionalInfo = 0;
 			// Each read of MemberList builds a new list from the current grid rows.
 			subInfo.MemberList = MemberList;
 			datatype.SubInfo = subInfo;
@@ -520,7 +520,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
 
 			foreach (DataGridViewRow r in dataGridView_memberList.Rows)
 			{
-				if (!r.IsNewRow && r.Cells[0].Value is string && ((TagInfo)errorMemberInfo).Name.Split(',')[0] == r.Cells[0].Value as string)
+				if (!r.IsNewRow && r.Cells[0].Value is string && errorMemberInfo.Name.Split(',')[0] == r.Cells[0].Value as string)
 				{
 					// Setting Selected raises RowStateChanged, and that handler clears ErrorText.
 					// The error text must therefore be set after this line, or it would be wiped
@@ -813,14 +813,12 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
                 for (i = 0; i < this.TagFile.DataTypes.Count; i++)
                 {
                     EVVARA_MMCC_TagDataType dataType = (EVVARA_MMCC_TagDataType)this.TagFile.DataTypes[i];
-                    String strDataTypeName2 = dataType.Name;
                     // String.CompareTo compares by the current culture, not by ordinal.
-                    if (strDataTypeName.CompareTo(strDataTypeName2) == 0)
+                    if (strDataTypeName.CompareTo(dataType.Name) == 0)
                     {
-                        uint uLength = ((EVVARA_MMCC_TagDataType)this.TagFile.DataTypes[i]).LeafCount;
                         // This edit raises CellValueChanged again, but for the length column, so
                         // this branch is not re-entered.
-                        grid[3, e.RowIndex].Value = uLength;
+                        grid[3, e.RowIndex].Value = dataType.LeafCount;
                         return;
                     }
                 }
@@ -833,9 +831,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
         /// </summary>
         public byte GetDataTypeID(String strDataType, bool BitBool)
         {
-            string strtmp = strDataType;
-
-            switch (strtmp)
+            switch (strDataType)
             {
                 case "BOOL_BIT":
                     if (BitBool)

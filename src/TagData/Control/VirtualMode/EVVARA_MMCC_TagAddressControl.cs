@@ -221,8 +221,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.VirtualMode
 		{
 			// A new ResourceManager is created on each call.
 			ResourceManager resManager = new ResourceManager("BradeVel.Drivers.EVVARA_MMCC.TagData.TagDataString", Assembly.GetExecutingAssembly());
-			string name = resManager.GetString("TAG_ADDRESS_COLUMN_LABEL");
-			return name;
+			return resManager.GetString("TAG_ADDRESS_COLUMN_LABEL");
 		}
 
 		protected override bool SetItem(uint TagType, string[] Item, TREE_LIST_VIEW_ITEM ParentNode, out TREE_LIST_VIEW_ITEM ChildNode)
