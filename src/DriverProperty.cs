@@ -131,12 +131,12 @@ namespace BradeVel.Drivers.EVVARA_MMCC
             // blocks start at offset 70.
             ushort i = 0;
             // Without a stored block (no header, or a header alone) there is nothing to remove.
-            if (bList.Count <= 70)
+            if (bList.Count <= EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_FIRST_TAGFILE_OFFSET)
                 return;
             // Byte 5 holds the row count of the extra-tag table, and at most 255 rows can be
             // counted.
-            byte its_row = bList[5];
-            int startIndex_Extra = 70;
+            byte its_row = bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET];
+            int startIndex_Extra = EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_FIRST_TAGFILE_OFFSET;
             ignite_ExtraPattern_Extra info_Extra;
 
             info_Extra.dev_model = Swap16BitLowHigh(bList.ToArray(), startIndex_Extra);
@@ -150,12 +150,12 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                 ++rowCnt;
                 if (File.Model == info_Extra.dev_model) // 내 적용 디바이스와 같으면 
                 {
-                    info_Extra.dev_iteams_bytes = Swap16BitLowHigh(bList.ToArray(), 6 + i * 2);
+                    info_Extra.dev_iteams_bytes = Swap16BitLowHigh(bList.ToArray(), EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + i * 2);
                     break;
                 }
                 else // 같지 않으면 다음 거 읽고 startIndex_Extra 자리 바꾸고 다시 id값 검사 
                 {
-                    info_Extra.dev_iteams_bytes = Swap16BitLowHigh(bList.ToArray(), 6 + i * 2);
+                    info_Extra.dev_iteams_bytes = Swap16BitLowHigh(bList.ToArray(), EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + i * 2);
                     // Each block begins with its model, so the next block sits at the current
                     // offset plus the current block's length. Two blocks of 20 and 30 bytes give
                     // model offsets 70, 90 and 120.
@@ -178,8 +178,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
             // The old count is read before the decrement so the next check can tell whether the
             // removed row was the last entry.
-            its_row = bList[5];
-            bList[5] = (byte)(bList[5] - 1);
+            its_row = bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET];
+            bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET] = (byte)(bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_NUM_OF_TAGFILE_OFFSET] - 1);
 
             // For the last row only its length slot is cleared. Otherwise each later length slot
             // moves down by one and the slot it came from is cleared, which keeps the lengths in
@@ -188,17 +188,17 @@ namespace BradeVel.Drivers.EVVARA_MMCC
             {
                 // The (byte) cast wraps offsets above 255, so these index expressions only hold up
                 // while the table stays within byte-sized offsets.
-                bList[6 + (byte)((rowCnt - 1) * 2)] = 0;
-                bList[(6 + ((byte)((rowCnt - 1) * 2))) + 1] = 0;
+                bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + (byte)((rowCnt - 1) * 2)] = 0;
+                bList[(EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ((byte)((rowCnt - 1) * 2))) + 1] = 0;
             }
             else
             {
                 for (i = 0; i < (its_row - rowCnt); i++)
                 {
-                    bList[6 + (byte)((rowCnt - 1 + i) * 2)] = bList[6 + (byte)((rowCnt + i) * 2)];
-                    bList[(6 + ((byte)((rowCnt - 1 + i) * 2))) + 1] = bList[(6 + ((byte)((rowCnt + i) * 2))) + 1];
-                    bList[6 + (byte)((rowCnt + i) * 2)] = 0;
-                    bList[(6 + (byte)((rowCnt + i) * 2)) + 1] = 0;
+                    bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + (byte)((rowCnt - 1 + i) * 2)] = bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + (byte)((rowCnt + i) * 2)];
+                    bList[(EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ((byte)((rowCnt - 1 + i) * 2))) + 1] = bList[(EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + ((byte)((rowCnt + i) * 2))) + 1];
+                    bList[EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + (byte)((rowCnt + i) * 2)] = 0;
+                    bList[(EVVARA_MMCC_SelectTagControl.EVVARA_MMCC_TAG_FILE_SIZE_OFFSET + (byte)((rowCnt + i) * 2)) + 1] = 0;
                 }
             }
 

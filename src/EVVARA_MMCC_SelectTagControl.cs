@@ -334,11 +334,11 @@ namespace BradeVel.Drivers.EVVARA_MMCC
    #region ユーザ定義型タグデータ
        //2byt 可変長 ユーザ定義型タグ情報数 
        UInt16 ushUserTagNum = 0;
-       // Only data types with Type 0x26 get a record, in DataTypes order. The loader reads the
+       // Only structure data types get a record, in DataTypes order. The loader reads the
        // records back in this same order.
        for( i = 0; i < File.DataTypes.Count; i++ )
        {
-           if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
+           if( ( UInt16 )File.DataTypes[(int)i].Type == (uint)TagDataType.TypeID.Structure )
            {
                ushUserTagNum++;
            }
@@ -351,7 +351,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
        {
            for( i = 0; i < File.DataTypes.Count; i++ )
            {
-               if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
+               if( ( UInt16 )File.DataTypes[(int)i].Type == (uint)TagDataType.TypeID.Structure )
                {
                    String chk1 = null;
                    String chk2 = File.DataTypes[(int)i].Name;
@@ -539,7 +539,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            {
                for( i = 0; i < File.DataTypes.Count; i++ )
                {
-                   if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
+                   if( ( UInt16 )File.DataTypes[(int)i].Type == (uint)TagDataType.TypeID.Structure )
                    {
                        chk1 = null;
 
@@ -548,7 +548,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                        //構造体定義のどれかをUDTそれ以外を0x0000でパディング
                        for( k = 0; k < File.DataTypes.Count; k++ )
                        {
-                           if( ( UInt16 )File.DataTypes[(int)k].Type == 0x26 )
+                           if( ( UInt16 )File.DataTypes[(int)k].Type == (uint)TagDataType.TypeID.Structure )
                            {
                                chk1 = File.DataTypes[(int)k].Name;
                                if( chk1.CompareTo(chk2) == 0 )
@@ -627,8 +627,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC
 
                // MemStreamのサイズ初期化前提
 
-               writer.Write((byte)1);    // n >= 0
-               writer.Write((byte)0);
+               writer.Write(EVVARA_MMCC_EXT_FILE_FORMAT_VER);    // n >= 0
+               writer.Write(EVVARA_MMCC_NUM_OF_INIT_TAGFILE);
                writer.Write(reserve);
            }
            else
@@ -673,7 +673,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
            UInt16 ushUserTagNum = 0;
            for( i = 0; i < File.DataTypes.Count; i++ )
            {
-               if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
+               if( ( UInt16 )File.DataTypes[(int)i].Type == (uint)TagDataType.TypeID.Structure )
                {
                    ushUserTagNum++;
                }
@@ -688,7 +688,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC
                // loader to read either.
                for( i = 0; i < File.DataTypes.Count; i++ )
                {
-                   if( ( UInt16 )File.DataTypes[(int)i].Type == 0x26 )
+                   if( ( UInt16 )File.DataTypes[(int)i].Type == (uint)TagDataType.TypeID.Structure )
                    {
                        String chk1 = null;
                        String chk2 = File.DataTypes[(int)i].Name;

@@ -116,7 +116,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
             EVVARA_MMCC_ImportHandler analyzeHandler = new EVVARA_MMCC_ImportHandler(progDlg, mmccDataFromFile, importFileInfo.FilePath);
             // Any nonzero result from Open gets FatalError 6. The DataTypeList and TagList passed
             // back are then still the empty lists created above.
-            if (analyzeHandler.Open() != 0)
+            if (analyzeHandler.Open() != RETURN_CODE.SUCCESS)
             {
                 ImportLog NewLog = new ImportLog(ImportLog.WorkKind.Analyze, importFileInfo.FilePath);
                 NewLog.FatalError = 6;

@@ -307,7 +307,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control
 						uint ret = _TagFile.RemoveDataType(tdt);
 						// RemoveDataType returns 0 on success. Any other value is an error code,
 						// and that type stays in the file.
-						if (0 == ret)
+						if (TagDef.NO_ERR == ret)
 						{
 							_TagListView.RemoveDataTypeInfo(tdt);
 							retValue = true;

@@ -770,7 +770,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
         {
             DataGridView grid = (DataGridView)sender;
 
-            String strDataType = grid[1, e.RowIndex].Value.ToString();
+            String strDataType = grid[DRV_DEF_EVVARA_MMCC_DATATYPE_CLM_IDX, e.RowIndex].Value.ToString();
             byte ucDataTypeID = GetDataTypeID(strDataType, true);
 
             ushort usLenght = 0;
@@ -808,7 +808,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
             DataGridView grid = (DataGridView)sender;
             if (grid.Columns[e.ColumnIndex].Name == "ColumnDatatype")
             {
-                String strDataTypeName = grid[1, e.RowIndex].FormattedValue.ToString();
+                String strDataTypeName = grid[DRV_DEF_EVVARA_MMCC_DATATYPE_CLM_IDX, e.RowIndex].FormattedValue.ToString();
                 int i = 0;
                 for (i = 0; i < this.TagFile.DataTypes.Count; i++)
                 {
@@ -818,7 +818,7 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.DataTypes
                     {
                         // This edit raises CellValueChanged again, but for the length column, so
                         // this branch is not re-entered.
-                        grid[3, e.RowIndex].Value = dataType.LeafCount;
+                        grid[DRV_DEF_EVVARA_MMCC_LENGTH_CLM_IDX, e.RowIndex].Value = dataType.LeafCount;
                         return;
                     }
                 }

@@ -254,8 +254,8 @@ namespace BradeVel.Drivers.EVVARA_MMCC.TagData.Control.VirtualMode
 				TagDataType tdt = (TagDataType)((ArrayList)TagFileObj.DataTypes)[StructIndex];
 				TagType = tdt.Type;
 			}
-			// Types 37 and 38 are never greyed.
-			if (TagType == 37 || TagType == 38)
+			// Array and structure types are never greyed.
+			if (TagType == (uint)TagDataType.TypeID.Array || TagType == (uint)TagDataType.TypeID.Structure)
 			{
 				return;
 			}
