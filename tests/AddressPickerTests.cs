@@ -12,7 +12,7 @@ using static Tests.ProfileEditorTests;
 
 namespace Tests
 {
-    /// <summary>Job 9: the device-group address picker.</summary>
+    /// <summary>The device-group address picker.</summary>
     public class AddressPickerTests
     {
         /// <summary>

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 8: importing a global-label file into a profile.</summary>
+    /// <summary>Importing a global-label file into a profile.</summary>
     public class ImportTests
     {
         private const string Header = "Class\tLabel Name\tData Type\tConstant\tDevice\tAddress\tRemark\tComment";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 3, 5 and 10: the node panel, its communication profiles, node deletion.</summary>
+    /// <summary>The node panel, its communication profiles, node deletion.</summary>
     public class NodePanelTests
     {
         /// <summary>The node panel as the example host opens it (DoDataExchange(false) on open).</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1, 2 and 4: the driver's names, the port panel and the summaries.</summary>
+    /// <summary>The driver's names, the port panel and the summaries.</summary>
     public class PortAndSummaryTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using Def = BradeVel.BaseClasses.EditDriver.Def;
 
 namespace Tests
 {
-    /// <summary>Jobs 6 and 7: commands and data points in the profile editor.</summary>
+    /// <summary>Commands and data points in the profile editor.</summary>
     public class ProfileEditorTests
     {
         /// <summary>A node's new profile, as the node panel hands it to the profile editor.</summary>
